@@ -4,6 +4,8 @@ using LitJson;
 public partial class showOffLineUI : MonoBehaviour {
 
 public Texture[] showOffLine_Textures =new Texture [2];//"オフライン" テクスチャ
+private int board_X;
+private int board_Y;
 
 private  void  Start (){
 	board_X = (Screen.width-showOffLine_Textures[0].width)/2;

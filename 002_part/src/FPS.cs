@@ -35,6 +35,7 @@ public class FPS : MonoBehaviour {
 
 	void OnGUI()
 	{
+		if(IsShow) GUI.Label(new Rect(10, 10, 120, 20), "FPS: " + fps.ToString("f1"));
 				
 		if(MainProcess.IsShowDemoUIWord) {
 			// Fills the bottom-right 256 by 32 corner.

@@ -465,7 +465,7 @@ public class GlobalSetting : MonoBehaviour {
          pa.ActionLayer = 1; 
          pa.AttackPart = 4; // Body
          pa.AttackWay = 1;  // Right
-         pa.CtrlKeys = new Array(new object[] {"w","p"});         
+         pa.CtrlKeys = new Array(new object[] {"x","m"});         
          pa.MySP = -1200;
          pa.EnHP = -1200;
          pa.EnSP = -200;
@@ -487,7 +487,7 @@ public class GlobalSetting : MonoBehaviour {
          pa.ActionLayer = 1; 
          pa.AttackPart = 3; // Body
          pa.AttackWay = 0;  // Left
-         pa.CtrlKeys = new Array(new object[] {"q","o"});         
+         pa.CtrlKeys = new Array(new object[] {"z","n"});         
          pa.MySP = -1200;
          pa.EnHP = -1200;
          pa.EnSP = -200;
@@ -507,7 +507,7 @@ public class GlobalSetting : MonoBehaviour {
          pa.ActionLayer = 1; 
          pa.AttackPart = 2; // Upper Body
          pa.AttackWay = 1;  // Right
-         pa.CtrlKeys = new Array(new object[] {"x","m"});
+         pa.CtrlKeys = new Array(new object[] {"w","p"});
          pa.MySP = -1200;
          pa.EnHP = -900;
          pa.EnSP = -300;
@@ -525,7 +525,7 @@ public class GlobalSetting : MonoBehaviour {
          pa.ActionLayer = 1; 
          pa.AttackPart = 2; // Upper Body
          pa.AttackWay = 0;  // Left
-         pa.CtrlKeys = new Array(new object[] {"z", "n"});
+         pa.CtrlKeys = new Array(new object[] {"q", "o"});
          pa.MySP = -1200;
          pa.EnHP = -900;
          pa.EnSP = -300;
@@ -840,6 +840,10 @@ public class GlobalSetting : MonoBehaviour {
    
  
    public static void ShowMouse () {
+       Screen.showCursor = false;
+       MousePositionX = (int)Input.mousePosition.x;
+       MousePositionY = Screen.height - (int)Input.mousePosition.y;
+       GUI.DrawTexture(new Rect(MousePositionX-10, MousePositionY-10, Screen.height * 9/100, Screen.height * 7/100), MousePic);
    }
    
    

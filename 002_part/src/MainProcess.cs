@@ -43,6 +43,8 @@ public static bool IsSendScore=false;
 public static bool IsShowTouchButton=false;
 public static bool IsZentevik=false;
 public static bool IsIBM=false;
+public static bool IsPhilips=false;
+public static bool IsLenovo=false;
 public static bool IsEvritra=false;
 
     bool IsLeftDown=false;

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Pipes;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game's statics live for the whole run, so every test shares one booted game (the start's
+/// own scene set-ups, simulated time) and one collection.
+/// </summary>
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameHost> { }
+
+public class GameHost : IDisposable
+{
+	public const float Frame = 1f / 30;
+
+	public GameHost()
+	{
+		// The game's pipes and the tests' station live in a folder of their own.
+		string dir = Path.Combine(Path.GetTempPath(), "boxing-tests-" + Environment.ProcessId);
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("TMPDIR", dir);
+		PlayerPrefs.FilePath = Path.Combine(dir, "prefs.txt");
+		Host.Reset();
+		Scenes.Register();
+		Host.LoadLevel(0);
+	}
+
+	public void Dispose() { }
+
+	/// <summary>Runs frames for this many seconds of simulated time.</summary>
+	public static void Run(float seconds)
+	{
+		for(float t = 0; t < seconds; t += Frame) Host.Step(Frame);
+	}
+
+	/// <summary>Runs frames until the condition holds; fails after the limit.</summary>
+	public static void RunUntil(Func<bool> done, float limit = 30)
+	{
+		for(float t = 0; t < limit; t += Frame) {
+			if(done()) return;
+			Host.Step(Frame);
+		}
+		Assert.True(done(), "not reached within " + limit + " s");
+	}
+
+	/// <summary>Presses and releases a key, a frame each.</summary>
+	public static void Key(KeyCode key)
+	{
+		Host.PressKey(key);
+		Host.Step(Frame);
+		Host.ReleaseKey(key);
+		Host.Step(Frame);
+	}
+
+	/// <summary>Loads a scene and runs until it is loaded and started.</summary>
+	public static void Load(string scene)
+	{
+		Application.LoadLevel(scene);
+		RunUntil(() => Application.loadedLevelName == scene, 2);
+		Run(0.2f);
+	}
+
+	public static T Find<T>(string name) where T : Component
+	{
+		return (T)GameObject.Find(name).GetComponent(typeof(T));
+	}
+
+	public static bool Drawn(string text)
+	{
+		return Host.Draws.Any(d => d.text == text);
+	}
+}
+
+/// <summary>
+/// A station for the tests: serves one link's pipe, keeps the lines the game sends and sends
+/// lines to it.
+/// </summary>
+public sealed class TestStation : IDisposable
+{
+	readonly NamedPipeServerStream pipe;
+	readonly StreamWriter writer;
+	readonly List<string> received = new List<string>();
+
+	public TestStation(string station)
+	{
+		pipe = new NamedPipeServerStream("GameFifo" + station, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+		Task = pipe.WaitForConnectionAsync();
+		writer = new StreamWriter(pipe, new UTF8Encoding(false)) { AutoFlush = true };
+	}
+
+	System.Threading.Tasks.Task Task;
+
+	/// <summary>Runs frames until the game has connected (it tries once a second).</summary>
+	public void WaitConnected()
+	{
+		// The game tries to connect at most once a second of real time.
+		for(int i = 0; i < 300 && !Task.IsCompleted; i++) {
+			Host.Step(GameHost.Frame);
+			Thread.Sleep(10);
+		}
+		Assert.True(Task.IsCompleted, "the game did not connect");
+		var reader = new StreamReader(pipe, new UTF8Encoding(false));
+		new Thread(() => {
+			try {
+				string line;
+				while((line = reader.ReadLine()) != null) lock(received) received.Add(line);
+			} catch(Exception) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	public void Send(string line) { writer.WriteLine(line); Thread.Sleep(50); }
+
+	public List<string> Received { get { lock(received) return received.ToList(); } }
+
+	public void Dispose() { try { pipe.Dispose(); } catch(Exception) { } }
+}
