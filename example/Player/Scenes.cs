@@ -267,7 +267,7 @@ public static class Scenes
     /// parts PlayerEvent stands for: L_Arm/Hand and R_Arm/Hand (3 and 4, which
     /// SetPlayerObject also sets), Head (1) and Body (2).
     /// </summary>
-    public static GameObject BuildFighter(string name)
+    static GameObject BuildFighter(string name)
     {
         GameObject root = new GameObject(name);
         root.AddComponent<PlayerData>();
@@ -283,7 +283,7 @@ public static class Scenes
     }
 
     /// <summary>An alpha copy of a fighter: the same clips and a renderer.</summary>
-    public static GameObject BuildAlpha(string name)
+    static GameObject BuildAlpha(string name)
     {
         GameObject root = new GameObject(name);
         Animation anim = root.AddComponent<Animation>();

@@ -51,6 +51,19 @@ public class GameHost : IDisposable
 		Assert.True(done(), "not reached within " + limit + " s");
 	}
 
+	/// <summary>
+	/// Runs frames with short real sleeps, for the station link's threads, until the condition
+	/// holds (checked before each frame).
+	/// </summary>
+	public static void RunReal(Func<bool> done, float seconds = 3)
+	{
+		for(int i = 0; !done(); i++) {
+			Assert.True(i < seconds * 100, "not reached within " + seconds + " s");
+			Host.Step(Frame);
+			Thread.Sleep(10);
+		}
+	}
+
 	/// <summary>Presses and releases a key, a frame each.</summary>
 	public static void Key(KeyCode key)
 	{
@@ -93,7 +106,7 @@ public sealed class TestStation : IDisposable
 	{
 		pipe = new NamedPipeServerStream("GameFifo" + station, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
 		Task = pipe.WaitForConnectionAsync();
-		writer = new StreamWriter(pipe, new UTF8Encoding(false)) { AutoFlush = true };
+		writer = new StreamWriter(pipe, new UTF8Encoding(false));
 	}
 
 	System.Threading.Tasks.Task Task;
@@ -102,11 +115,7 @@ public sealed class TestStation : IDisposable
 	public void WaitConnected()
 	{
 		// The game tries to connect at most once a second of real time.
-		for(int i = 0; i < 300 && !Task.IsCompleted; i++) {
-			Host.Step(GameHost.Frame);
-			Thread.Sleep(10);
-		}
-		Assert.True(Task.IsCompleted, "the game did not connect");
+		GameHost.RunReal(() => Task.IsCompleted);
 		var reader = new StreamReader(pipe, new UTF8Encoding(false));
 		new Thread(() => {
 			try {
@@ -116,7 +125,7 @@ public sealed class TestStation : IDisposable
 		}) { IsBackground = true }.Start();
 	}
 
-	public void Send(string line) { writer.WriteLine(line); Thread.Sleep(50); }
+	public void Send(string line) { writer.WriteLine(line); writer.Flush(); Thread.Sleep(50); }
 
 	public List<string> Received { get { lock(received) return received.ToList(); } }
 
