@@ -23,8 +23,6 @@ namespace UnityScript.Lang
 
         public void Add(object value) { items.Add(value); }
         public int Push(object value) { items.Add(value); return items.Count; }
-        public object Pop() { var v = items[items.Count - 1]; items.RemoveAt(items.Count - 1); return v; }
-        public object Shift() { var v = items[0]; items.RemoveAt(0); return v; }
         public void RemoveAt(int index) { items.RemoveAt(index); }
         public void Clear() { items.Clear(); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
             get { return mats.Length > 0 ? mats[0] : null; }
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         // As in Unity, the getter hands out a new array of the renderer's materials.
         public Material[] materials
         {
@@ -96,12 +95,6 @@ namespace UnityEngine
         public float length { get { return clip != null ? clip.length : 0; } }
         public float speed { get; set; } = 1;
         public float time { get; set; }
-        public bool enabled { get { return playing; } set { playing = value; } }
-        public float normalizedTime
-        {
-            get { return length > 0 ? time / length : 0; }
-            set { time = value * length; }
-        }
         public static implicit operator bool(AnimationState s) { return s != null; }
     }
 
@@ -125,11 +118,6 @@ namespace UnityEngine
             if (this.clip == null) this.clip = clip;
         }
 
-        public bool Play()
-        {
-            foreach (var s in states) if (s.clip == clip) return Play(s.name);
-            return false;
-        }
         public bool Play(string animation)
         {
             var state = this[animation];
@@ -139,12 +127,6 @@ namespace UnityEngine
             state.playing = true;
             return true;
         }
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void Stop() { foreach (var s in states) { s.playing = false; s.time = 0; } }
-        public void Stop(string name) { var s = this[name]; if (s != null) { s.playing = false; s.time = 0; } }
-        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.playing; }
-        public bool isPlaying { get { foreach (var s in states) if (s.playing) return true; return false; } }
 
         internal void Advance(float dt)
         {
@@ -159,12 +141,10 @@ namespace UnityEngine
 
     public class ParticleEmitter : Component
     {
-        public bool enabled { get; set; } = true;
         public bool emit { get; set; } = true;
         // Particles emitted by Emit so far (there is no simulation to let them die).
         public int particleCount { get; private set; }
         public void Emit() { particleCount++; }
-        public void Emit(int count) { particleCount += count; }
     }
 
     public class Rigidbody : Component
@@ -194,8 +174,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-
         // The nearest enabled collider box of an active object that the ray meets.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {

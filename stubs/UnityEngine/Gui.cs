@@ -14,7 +14,6 @@ namespace UnityEngine
         // True when mouse button 0 went up inside the rect this frame (GUI coordinates: origin top-left).
         public static bool Button(Rect position, string text) { return Button(position, text, null); }
         public static bool Button(Rect position, string text, GUIStyle style) { Record(position, "button", text); return Clicked(position); }
-        public static bool Button(Rect position, Texture image) { return Button(position, image, null); }
         public static bool Button(Rect position, Texture image, GUIStyle style) { Record(position, "button", TextureName(image)); return Clicked(position); }
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)

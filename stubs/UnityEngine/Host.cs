@@ -12,7 +12,6 @@ namespace UnityEngine
         public Rect rect;
         public string kind;   // "texture", "label", "box", "button", "slider"
         public string text;   // the texture's name ("" for none) or the text
-        public override string ToString() { return kind + " " + rect + " " + text; }
     }
 
     public static class Host
@@ -98,7 +97,6 @@ namespace UnityEngine
         public static void PressMouse(int button) { Input.Enqueue(() => Input.MouseEdge(button, true)); }
         public static void ReleaseMouse(int button) { Input.Enqueue(() => Input.MouseEdge(button, false)); }
         public static void MoveMouse(float x, float y) { Input.Enqueue(() => Input.mousePosition = new Vector3(x, y, 0)); }
-        public static void SetDesktop(int width, int height) { Screen.desktopWidth = width; Screen.desktopHeight = height; }
 
         // ---- scenes ----
 
@@ -265,13 +263,6 @@ namespace UnityEngine
             if (mb.awoken || mb.destroyed || !mb.go.live || !mb.go.activeInHierarchy) return;
             mb.awoken = true;
             Send(mb, "Awake");
-        }
-
-        // SetActive(true): behaviours that could not wake while inactive wake now.
-        internal static void AwakePending(GameObject go)
-        {
-            if (!go.live || buildAwake != null || !go.activeInHierarchy) return;
-            foreach (var c in go.GetComponentsInChildren(typeof(MonoBehaviour))) Awake((MonoBehaviour)c);
         }
 
         internal static void ScheduleDestroy(Object obj, float t)

@@ -15,11 +15,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return Has(held, key) || Has(down, key); }
         public static bool GetKeyDown(KeyCode key) { return Has(down, key); }
         public static bool GetKeyUp(KeyCode key) { return Has(up, key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-        public static bool GetMouseButton(int button) { return InRange(button) && (mHeld[button] || mDown[button]); }
         public static bool GetMouseButtonDown(int button) { return InRange(button) && mDown[button]; }
         public static bool GetMouseButtonUp(int button) { return InRange(button) && mUp[button]; }
         static bool InRange(int b) { return b >= 0 && b < mHeld.Length; }

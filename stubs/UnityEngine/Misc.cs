@@ -81,25 +81,17 @@ namespace UnityEngine
 
         public static string FilePath { get { return filePath; } set { filePath = value; store = null; } }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Get(key, 'i', out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
         public static float GetFloat(string key, float defaultValue)
         {
             return Get(key, 'f', out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, 's', out string v) ? v : defaultValue; }
 
         public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
-        public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteKey(string key) { Store.Remove(key); Save(); }
-        public static void DeleteAll() { Store.Clear(); Save(); }
 
         public static void Save()
         {
@@ -163,11 +155,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         static void Write(string prefix, object message) { Console.Error.WriteLine(prefix + (message ?? "Null")); }
     }
 
@@ -177,11 +166,10 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance) { return Host.LoadAsset(path, systemTypeInstance); }
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { Exponential = 2, ExponentialSquared = 3 }
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
         public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static float fogDensity { get; set; } = 0.01f;
@@ -201,7 +189,7 @@ namespace UnityEngine
     }
 
     // A real HTTP request, made in the background; a coroutine may yield it until isDone.
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool done;
@@ -212,10 +200,7 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
         public string error { get { return done ? error_ : null; } }
         public string text { get { return done ? text_ : ""; } }
-        public byte[] bytes { get { return done ? bytes_ : new byte[0]; } }
 
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         // headers: a Hashtable (Unity 4) or a Dictionary<string, string>.
         public WWW(string url, byte[] postData, IDictionary headers)
@@ -253,32 +238,11 @@ namespace UnityEngine
                 finally { done = true; }
             });
         }
-
-        public void Dispose() { }
-    }
-
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
-
-        public byte[] data
-        {
-            get
-            {
-                var parts = new List<string>();
-                foreach (var f in fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
-                return Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
-        }
-        public Hashtable headers { get { return new Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
     // Only so that the scripts' "using UnityEngine.SocialPlatforms;" lines resolve.
-    public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
+    public enum UserState { }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objName; }
         internal virtual void SetName(string value) { objName = value ?? ""; }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
@@ -41,8 +40,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
-        public static void Destroy(Object obj) { Host.ScheduleDestroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Host.ScheduleDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
@@ -81,12 +78,6 @@ namespace UnityEngine
         {
             get { return activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public void SetActive(bool value)
-        {
-            if (activeFlag == value) return;
-            activeFlag = value;
-            if (value) Host.AwakePending(this);
-        }
         internal void SetActiveRaw(bool value) { activeFlag = value; }
 
         public Component AddComponent(Type componentType)
@@ -105,11 +96,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type)
         {
             var list = new List<Component>();
@@ -127,13 +113,6 @@ namespace UnityEngine
             return list.ToArray();
         }
         public T[] GetComponentsInChildren<T>() where T : Component { return Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c); }
-        public Component GetComponentInChildren(Type type)
-        {
-            var all = GetComponentsInChildren(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
         static void Collect(Transform t, Type type, bool includeInactive, List<Component> list)
         {
@@ -164,8 +143,6 @@ namespace UnityEngine
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
     }
 
     public class Component : Object
@@ -173,28 +150,15 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go?.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         internal override string GetName() { return go != null ? go.name : base.GetName(); }
         internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-        public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-        public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-        public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 
         public Renderer renderer { get { return go.renderer; } }
         public Camera camera { get { return go.camera; } }
-        public Animation animation { get { return go.animation; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
-        public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
         public Rigidbody rigidbody { get { return go.rigidbody; } }
-        public Collider collider { get { return go.collider; } }
-        public AudioSource audio { get { return go.audio; } }
 
         // Called on a copy made by Instantiate, after its fields were copied and remapped.
         internal virtual void OnCloned() { }
@@ -233,7 +197,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 
     public class Transform : Component, IEnumerable
     {
@@ -246,7 +210,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         Vector3 lossyScale { get { return parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale); } }
 
@@ -266,7 +229,6 @@ namespace UnityEngine
             get { return parentT == null ? localRot : parentT.rotation * localRot; }
             set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         // Re-parenting keeps the world position and rotation, as in Unity.
         public Transform parent
@@ -289,8 +251,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string name)
         {
             Transform t = this;
@@ -305,13 +265,11 @@ namespace UnityEngine
         }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.Self ? rotation * translation : translation;
         }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
     }
 
     // Object.Instantiate: a deep copy of a GameObject with its children and components. Fields are
