@@ -13,7 +13,7 @@ using Debug = UnityEngine.Debug;
 /// The links to the station program, one a player: "1P" and "2P", as the named pipes GameFifo1P
 /// and GameFifo2P on this machine. The station is the server; the game connects. UTF-8 text, one
 /// message a line.
-/// A reader thread per link fills that link's queue; GetMsg hands the messages out on the main
+/// A reader thread per link fills the queue; GetMsg hands the messages out on the main
 /// thread and never blocks. "KeyState:..." lines go to ShowCountScript instead of the queue;
 /// "xP_DeviceType:..." lines also set ShowCountScript's Evritra flags.
 /// While a link is down, connecting is tried at most once a second (from SendMsg and GetMsg), each
@@ -43,16 +43,14 @@ public static class GameFifo
 	private static readonly object[] Locks = { new object(), new object() };
 	private static NamedPipeClientStream[] Pipes = new NamedPipeClientStream[2];
 	private static StreamWriter[] Writers = new StreamWriter[2];
-	private static ConcurrentQueue<KeyValuePair<long, string>>[] Queues = {
-		new ConcurrentQueue<KeyValuePair<long, string>>(),
-		new ConcurrentQueue<KeyValuePair<long, string>>() };
+	// Both links' reader threads fill it, in arrival order.
+	private static ConcurrentQueue<string> Queue = new ConcurrentQueue<string>();
 	private static long[] LastTry = new long[2];
 	private static bool[] HasTried = new bool[2];
 	private static bool[] FailLogged = new bool[2];
 	// Set by a reader thread when its link went down, reported on the main thread.
 	private static bool[] LostNotice = new bool[2];
 
-	private static long Sequence;
 	private static readonly Stopwatch Clock = Stopwatch.StartNew();
 
 	// The messages already taken from the links' queues, in arrival order (main thread only).
@@ -279,24 +277,16 @@ public static class GameFifo
 		}
 		if(line.StartsWith("1P_DeviceType:", StringComparison.Ordinal) || line.StartsWith("2P_DeviceType:", StringComparison.Ordinal))
 			ShowCountScript.SetDeviceType(line);
-		long seq = Interlocked.Increment(ref Sequence);
-		Queues[i].Enqueue(new KeyValuePair<long, string>(seq, line));
+		Queue.Enqueue(line);
 	}
 
 	/// <summary>
-	/// Moves what the reader threads queued into the inbox, both links merged in arrival order.
+	/// Moves what the reader threads queued into the inbox.
 	/// </summary>
 	private static void Drain()
 	{
-		KeyValuePair<long, string> a, b;
-		while(true) {
-			bool hasA = Queues[0].TryPeek(out a);
-			bool hasB = Queues[1].TryPeek(out b);
-			if(!hasA && !hasB) return;
-			int pick = (hasA && (!hasB || a.Key < b.Key)) ? 0 : 1;
-			KeyValuePair<long, string> item;
-			if(Queues[pick].TryDequeue(out item)) Inbox.Add(item.Value);
-		}
+		string line;
+		while(Queue.TryDequeue(out line)) Inbox.Add(line);
 	}
 
 	/// <summary>

@@ -238,7 +238,7 @@ public class PlayerData : MonoBehaviour
 		}
 
 		ChangeSP(pa.MySP);
-		NowAP = Clamp(NowAP+pa.MyAP, 0, MaxAP);
+		NowAP = Mathf.Clamp(NowAP+pa.MyAP, 0, MaxAP);
 
 		if(pa.ActionType==1) {
 			TotalAttackCount++;
@@ -405,7 +405,7 @@ public class PlayerData : MonoBehaviour
 		string name = NowAction.AnimName;
 		if(NowStatusType==9) {
 			// Getting up gives back half of MaxHP.
-			NowHP = Clamp(NowHP+MaxHP/2, 0, MaxHP);
+			NowHP = Mathf.Clamp(NowHP+MaxHP/2, 0, MaxHP);
 			if(name=="HitDeckBPosition") setAction("GetUpB");
 			else setAction("GetUpA");
 		} else setAction("FistPosition");
@@ -477,9 +477,9 @@ public class PlayerData : MonoBehaviour
 		if(NextRestoreTime>now+RESTORE_TICK) NextRestoreTime = now;
 		while(now>=NextRestoreTime) {
 			NextRestoreTime += RESTORE_TICK;
-			if(NowActionType!=1) NowSP = Clamp(NowSP+SP_RESTORE, 0, MaxSP);
-			NowTOL = Clamp(NowTOL-METER_FALL, 0, int.MaxValue);
-			NowSPL = Clamp(NowSPL-METER_FALL, 0, int.MaxValue);
+			if(NowActionType!=1) NowSP = Mathf.Clamp(NowSP+SP_RESTORE, 0, MaxSP);
+			NowTOL = Mathf.Clamp(NowTOL-METER_FALL, 0, int.MaxValue);
+			NowSPL = Mathf.Clamp(NowSPL-METER_FALL, 0, int.MaxValue);
 		}
 	}
 
@@ -489,7 +489,7 @@ public class PlayerData : MonoBehaviour
 	private void ChangeSP(int change)
 	{
 		int before = NowSP;
-		NowSP = Clamp(NowSP+change, 0, MaxSP);
+		NowSP = Mathf.Clamp(NowSP+change, 0, MaxSP);
 		if(NowSP<before) NowSPL += before-NowSP;
 	}
 
@@ -515,14 +515,13 @@ public class PlayerData : MonoBehaviour
 			TotalAttackHitCount++;
 			int att = Character ? Character.ATT : 100;
 			int def = Enemy.Character ? Enemy.Character.DEF : 100;
-			if(def<=0) def = 100;
 			int damage = -NowAction.EnHP*att/def;
 			if(damage<0) damage = 0;
 			if(damage>Enemy.NowHP) damage = Enemy.NowHP;
 			Enemy.NowHP -= damage;
 			Enemy.NowTOL += damage;
 			Enemy.ChangeSP(NowAction.EnSP);
-			NowAP = Clamp(NowAP+damage, 0, MaxAP);
+			NowAP = Mathf.Clamp(NowAP+damage, 0, MaxAP);
 			if(Enemy.NowHP==0) {
 				// Down: MainProcess counts it and sets the time scale back.
 				HitDown = true;
@@ -654,7 +653,7 @@ public class PlayerData : MonoBehaviour
 
 	private int AILevelIndex()
 	{
-		return Clamp(AILevel, 0, 2);
+		return Mathf.Clamp(AILevel, 0, 2);
 	}
 
 	private float AIWait(float seconds)
@@ -702,12 +701,5 @@ public class PlayerData : MonoBehaviour
 			if(System.Convert.ToInt32(steps[i])==step) return true;
 		}
 		return false;
-	}
-
-	private static int Clamp(int value, int min, int max)
-	{
-		if(value<min) return min;
-		if(value>max) return max;
-		return value;
 	}
 }

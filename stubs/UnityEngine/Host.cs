@@ -221,14 +221,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal static List<Camera> Cameras()
-        {
-            var list = new List<Camera>();
-            foreach (var g in live)
-                if (g.activeInHierarchy)
-                    foreach (var c in g.components) if (c is Camera cam && !cam.destroyed && cam.enabled) list.Add(cam);
-            return list;
-        }
+        internal static IEnumerable<Camera> Cameras() { return LiveComponents<Camera>().Where(c => c.enabled); }
 
         internal static IEnumerable<T> LiveComponents<T>() where T : Component
         {

@@ -118,6 +118,7 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
 
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
     }
 
