@@ -1,8 +1,8 @@
 // Stands in for the engine's player/host: the scene files and prefabs of the game's build, i.e.
 // the build list and, for each scene, the plainest set-up of the objects the scripts look up
 // (names, components, inspector values the code implies), plus the prefabs Resources.Load asks
-// for. Art is missing: textures are blank placeholders named after what they show, and every
-// animation clip lasts one second.
+// for. Art is missing: textures are blank placeholders named after what they show, every
+// animation clip lasts one second, and so does every sound, a silent placeholder.
 using UnityEngine;
 
 public static class Scenes
@@ -57,6 +57,27 @@ public static class Scenes
         for (int d = 1; d <= 2; d++)
             for (int j = 0; j < 9; j++)
                 for (int k = 1; k <= 5; k++) Art("training/device" + d + "/Action" + j + "-" + k);
+
+        // The music and effects SoundProcess loads (actions' sounds with "@" as each character's
+        // name): silent placeholder clips.
+        foreach (string music in new[] { "menu", "sel_character", "fighting", "OutDoor", "env_cheer" }) Sound("Music/" + music);
+        foreach (string effect in Effects) Sound("sound/" + effect);
+        foreach (string character in new[] { "Traner", "rocky", "tyson", "ali" })
+            foreach (string suffix in new[] { "", "_provoke", "_deckA", "_deckB", "_getup" }) Sound("sound/" + character + suffix);
+        for (int i = 1; i <= 9; i++) Sound("sound/count_" + i);
+        for (int i = 1; i < MainProcess.MaxGameRound; i++) Sound("sound/round_" + i);
+    }
+
+    /// <summary>The effects SoundProcess plays besides the counts, round calls and characters' own.</summary>
+    public static readonly string[] Effects =
+    {
+        "game_opening", "finalround", "fight", "round_start", "ko", "Win", "MenuMove", "MenuConform",
+        "MenuBack", "status_pant", "status_deck", "HitDeck", "light_punch", "heavy_punch", "heavy_woo",
+    };
+
+    static void Sound(string path)
+    {
+        Host.AddAsset(path, new AudioClip { name = path, length = ClipLength });
     }
 
     static void Art(string path)

@@ -1,4 +1,7 @@
-// Part of the engine stand-in: AudioSource, AudioClip, AudioListener (no sound output; play state only).
+// Part of the engine stand-in: AudioSource, AudioClip, AudioListener (no sound output: play state,
+// and a line in the engine log for each clip played).
+using System.Globalization;
+
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -33,6 +36,8 @@ namespace UnityEngine
             startedAt = Time.realtimeSinceStartup - (pausedAt >= 0 ? pausedAt : 0);
             pausedAt = -1;
             playing = true;
+            if (clip != null)
+                Debug.Log("Audio: " + name + " plays " + clip.name + " at volume " + volume.ToString(CultureInfo.InvariantCulture));
         }
         public void Stop() { playing = false; pausedAt = -1; }
         public void Pause()
