@@ -1,0 +1,103 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The menus' own jobs: the settings, the exit and the loading overlay.</summary>
+[Collection("Game")]
+public class MenuJobTests
+{
+	static void Keys(params KeyCode[] keys)
+	{
+		foreach(KeyCode key in keys) GameHost.Key(key);
+	}
+
+	static bool Loaded(string scene) { return Application.loadedLevelName == scene; }
+
+	/// <summary>
+	/// From the defaults (half volumes, resolution level 1 on the 1280x720 desktop): the sound
+	/// row one step up, the music row one step down, the resolution row one level down, then Back.
+	/// </summary>
+	[Fact]
+	public void SettingKeysAreSavedOnBackAndReadAtTheNextStart()
+	{
+		GameHost.Load("Setting");	// the game started: its values in force
+		float sound = SoundProcess.fSoundVol, music = SoundProcess.fMusicVol;
+		int level = GlobalSetting.ResolutionLevel, width = Screen.width, height = Screen.height;
+		string prefs = PlayerPrefs.FilePath, saved = File.Exists(prefs) ? File.ReadAllText(prefs) : null;
+		AudioSource musicSource = GameHost.Find<AudioSource>("GlobalSetting");	// source 0 plays the music
+		void Check()
+		{
+			Assert.Equal(0.6f, SoundProcess.fSoundVol, 2);
+			Assert.Equal(0.4f, SoundProcess.fMusicVol, 2);
+			Assert.Equal(0.4f, musicSource.volume, 2);
+			Assert.Equal(0, GlobalSetting.ResolutionLevel);
+			Assert.Equal((800, 480), (Screen.width, Screen.height));
+		}
+		try {
+			Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.LeftArrow);
+			Check();
+			Keys(KeyCode.DownArrow, KeyCode.Return);
+			GameHost.RunUntil(() => Loaded("MainMenu"), 2);
+
+			// The next start: the defaults in force, the saved values read again from the file.
+			SoundProcess.SetAllSoundVolume(0.5f);
+			SoundProcess.SetAllMusicVolume(0.5f);
+			GlobalSetting.ResolutionLevel = 1;
+			PlayerPrefs.FilePath = prefs;
+			GameHost.Find<GlobalSetting>("GlobalSetting").Start();
+			Check();
+		} finally {
+			if(saved == null) File.Delete(prefs);
+			else File.WriteAllText(prefs, saved);
+			PlayerPrefs.FilePath = prefs;
+			SoundProcess.SetAllSoundVolume(sound);
+			SoundProcess.SetAllMusicVolume(music);
+			GlobalSetting.ResolutionLevel = level;
+			Screen.SetResolution(width, height, true);
+		}
+	}
+
+	[Fact]
+	public void ExitTellsBothStationsToCloseThenQuits()
+	{
+		using var station1P = new TestStation("1P");
+		using var station2P = new TestStation("2P");
+		try {
+			GameHost.Load("MainMenu");
+			station1P.WaitConnected();
+			station2P.WaitConnected();
+			Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);	// versus is locked in the demo: skipped
+			GameHost.RunReal(() => station1P.Received.Contains("CloseGame") && station2P.Received.Contains("CloseGame"));
+			GameHost.RunUntil(() => Host.QuitRequested, 1);
+		} finally {
+			// The game would go on asking to quit each frame, and the host keeps its flag.
+			typeof(GlobalSetting).GetField("ExitTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+			typeof(Host).GetProperty("QuitRequested").SetValue(null, false);
+			while(GameFifo.GetMsg() != "") { }
+		}
+	}
+
+	[Fact]
+	public void NextShowsTheLoadingPictureUntilTheFightFadesItOut()
+	{
+		int mode = MainProcess.GameMode;
+		try {
+			MainProcess.GameMode = 1;
+			GameHost.Load("ChooseMenu");
+			GUITexture loading = GameHost.Find<GUITexture>("Loading");
+			Assert.False(loading.enabled);
+			Keys(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);	// down the rows onto Next, and Next
+			Assert.True(Loaded("ChooseMenu") && loading.enabled && loading.color.a >= 1);
+
+			GameHost.RunUntil(() => Loaded("Fighting"), 1);
+			Host.Step(GameHost.Frame);	// the fight starts
+			Assert.True(loading.enabled);
+			Assert.InRange(loading.color.a, 0.3f, 0.4f);	// from 3/8 down
+			GameHost.RunUntil(() => !loading, 4);
+		} finally {
+			MainProcess.GameMode = mode;
+			Time.timeScale = 1;
+		}
+	}
+}
