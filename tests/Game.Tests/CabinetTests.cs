@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +28,7 @@ public class CabinetTests
 			StartTests.TypeIntoFight();
 			PlayerData me = GameHost.Find<PlayerData>("P1");
 			GameHost.Find<PlayerData>("P2").AIMode = 0;
-			GameHost.RunUntil(() => GameStep() == 3, 10);
+			GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
 			Func<bool> reached = () => me.NowAction.AnimName == result || GameHost.Drawn(result);
 			if(line != null) {
 				station.WaitConnected();
@@ -71,11 +70,5 @@ public class CabinetTests
 			ShowCountScript.EvritraRC_1P = false;
 			Time.timeScale = 1;
 		}
-	}
-
-	static int GameStep()
-	{
-		MainProcess main = GameHost.Find<MainProcess>("MainProcess");
-		return (int)typeof(MainProcess).GetField("GameStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 	}
 }

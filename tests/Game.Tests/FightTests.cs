@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,18 +16,18 @@ public class FightTests
 		using var station = new TestStation("1P");
 		Fight(true, (me, cpu) => {
 			station.WaitConnected();
-			GameHost.RunUntil(() => GameStep() == 3);
+			GameHost.RunUntil(() => GameHost.GameStep() == 3);
 			UnityEngine.Random.seed = 1;
 			// The player: shakes itself out of a status, throws a right uppercut whenever it is
 			// ready and the computer is open, else waits.
 			string Move()
 			{
-				if(GameStep() != 3 && GameStep() != 6) return null;
+				if(GameHost.GameStep() != 3 && GameHost.GameStep() != 6) return null;
 				if(me.NowStatusType > 0) return me.CtrlKeyCount < me.NowAction.OverKeyCount ? "1P_Shake01" : null;
 				bool open = cpu.NowActionType != 2 && cpu.NowActionType != 3 && cpu.NowActionType != 9;
 				return me.NowAction.AnimName == "FistPosition" && me.NowSP >= 1200 && open ? "1P_PunchUppercut:Right" : null;
 			}
-			for(int frame = 0; GameStep() < 9; frame++) {
+			for(int frame = 0; GameHost.GameStep() < 9; frame++) {
 				Assert.True(frame < 30 * 300, "the match did not end");
 				string move = Move();
 				if(move == null) {
@@ -36,9 +35,9 @@ public class FightTests
 					continue;
 				}
 				// The game reads it in the next frame: the player's action, presses or the step change.
-				string before = me.NowAction.AnimName + me.CtrlKeyCount + GameStep();
+				string before = me.NowAction.AnimName + me.CtrlKeyCount + GameHost.GameStep();
 				station.Send(move);
-				GameHost.RunReal(() => me.NowAction.AnimName + me.CtrlKeyCount + GameStep() != before);
+				GameHost.RunReal(() => me.NowAction.AnimName + me.CtrlKeyCount + GameHost.GameStep() != before);
 			}
 			// Ended by the count or the KO count: the computer is down, and down more often.
 			Assert.Equal(0, cpu.NowHP);
@@ -146,19 +145,13 @@ public class FightTests
 			PlayerData me = GameHost.Find<PlayerData>("P1"), enemy = GameHost.Find<PlayerData>("P2");
 			if(!computer) {
 				enemy.AIMode = 0;
-				GameHost.RunUntil(() => GameStep() == 3, 10);
+				GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
 			}
 			body(me, enemy);
 		} finally {
 			MainProcess.GameMode = mode;
 			Time.timeScale = 1;
 		}
-	}
-
-	static int GameStep()
-	{
-		MainProcess main = GameHost.Find<MainProcess>("MainProcess");
-		return (int)typeof(MainProcess).GetField("GameStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 	}
 
 	/// <summary>Presses (shakes) one at a time; each is counted in the frame it is taken.</summary>

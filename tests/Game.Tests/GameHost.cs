@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -84,6 +85,13 @@ public class GameHost : IDisposable
 	public static T Find<T>(string name) where T : Component
 	{
 		return (T)GameObject.Find(name).GetComponent(typeof(T));
+	}
+
+	/// <summary>The fight's step (MainProcess.GameStep): 3 while the round is played, 9 at its end.</summary>
+	public static int GameStep()
+	{
+		MainProcess main = Find<MainProcess>("MainProcess");
+		return (int)typeof(MainProcess).GetField("GameStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 	}
 
 	public static bool Drawn(string text)

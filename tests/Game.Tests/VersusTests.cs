@@ -108,9 +108,7 @@ public class VersusTests
 		GameHost.Run(0.2f);
 		me = GameHost.Find<PlayerData>("P1");
 		enemy = GameHost.Find<PlayerData>("P2");
-		MainProcess main = GameHost.Find<MainProcess>("MainProcess");
-		FieldInfo step = typeof(MainProcess).GetField("GameStep", BindingFlags.NonPublic | BindingFlags.Instance);
-		GameHost.RunUntil(() => (int)step.GetValue(main) == 3, 10);
+		GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
 	}
 
 	static string Shows(string name) { return GameObject.Find(name).renderer.material.mainTexture.name; }
