@@ -65,13 +65,15 @@ public class GameHost : IDisposable
 		}
 	}
 
-	/// <summary>Presses and releases a key, a frame each.</summary>
-	public static void Key(KeyCode key)
+	/// <summary>Presses and releases each key in turn, a frame each.</summary>
+	public static void Key(params KeyCode[] keys)
 	{
-		Host.PressKey(key);
-		Host.Step(Frame);
-		Host.ReleaseKey(key);
-		Host.Step(Frame);
+		foreach(KeyCode key in keys) {
+			Host.PressKey(key);
+			Host.Step(Frame);
+			Host.ReleaseKey(key);
+			Host.Step(Frame);
+		}
 	}
 
 	/// <summary>Loads a scene and runs until it is loaded and started.</summary>
@@ -93,6 +95,8 @@ public class GameHost : IDisposable
 		MainProcess main = Find<MainProcess>("MainProcess");
 		return (int)typeof(MainProcess).GetField("GameStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 	}
+
+	public static bool Loaded(string scene) { return Application.loadedLevelName == scene; }
 
 	public static bool Drawn(string text)
 	{

@@ -7,13 +7,6 @@ using Xunit;
 [Collection("Game")]
 public class MenuJobTests
 {
-	static void Keys(params KeyCode[] keys)
-	{
-		foreach(KeyCode key in keys) GameHost.Key(key);
-	}
-
-	static bool Loaded(string scene) { return Application.loadedLevelName == scene; }
-
 	/// <summary>
 	/// From the defaults (half volumes, resolution level 1 on the 1280x720 desktop): the sound
 	/// row one step up, the music row one step down, the resolution row one level down, then Back.
@@ -35,10 +28,10 @@ public class MenuJobTests
 			Assert.Equal((800, 480), (Screen.width, Screen.height));
 		}
 		try {
-			Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.LeftArrow);
+			GameHost.Key(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.LeftArrow);
 			Check();
-			Keys(KeyCode.DownArrow, KeyCode.Return);
-			GameHost.RunUntil(() => Loaded("MainMenu"), 2);
+			GameHost.Key(KeyCode.DownArrow, KeyCode.Return);
+			GameHost.RunUntil(() => GameHost.Loaded("MainMenu"), 2);
 
 			// The next start: the defaults in force, the saved values read again from the file.
 			SoundProcess.SetAllSoundVolume(0.5f);
@@ -67,7 +60,7 @@ public class MenuJobTests
 			GameHost.Load("MainMenu");
 			station1P.WaitConnected();
 			station2P.WaitConnected();
-			Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);	// versus is locked in the demo: skipped
+			GameHost.Key(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);	// versus is locked in the demo: skipped
 			GameHost.RunReal(() => station1P.Received.Contains("CloseGame") && station2P.Received.Contains("CloseGame"));
 			GameHost.RunUntil(() => Host.QuitRequested, 1);
 		} finally {
@@ -87,10 +80,10 @@ public class MenuJobTests
 			GameHost.Load("ChooseMenu");
 			GUITexture loading = GameHost.Find<GUITexture>("Loading");
 			Assert.False(loading.enabled);
-			Keys(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);	// down the rows onto Next, and Next
-			Assert.True(Loaded("ChooseMenu") && loading.enabled && loading.color.a >= 1);
+			GameHost.Key(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);	// down the rows onto Next, and Next
+			Assert.True(GameHost.Loaded("ChooseMenu") && loading.enabled && loading.color.a >= 1);
 
-			GameHost.RunUntil(() => Loaded("Fighting"), 1);
+			GameHost.RunUntil(() => GameHost.Loaded("Fighting"), 1);
 			Host.Step(GameHost.Frame);	// the fight starts
 			Assert.True(loading.enabled);
 			Assert.InRange(loading.color.a, 0.3f, 0.4f);	// from 3/8 down

@@ -19,10 +19,23 @@ public class StartTests
 	internal static void TypeIntoFight()
 	{
 		GameHost.Load("MainMenu");
+		OpenChooseMenu();
+		GameHost.Key(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+		StartFight();
+	}
+
+	/// <summary>Return on the main menu's item: the choose menu.</summary>
+	internal static void OpenChooseMenu()
+	{
 		GameHost.Key(KeyCode.Return);
 		GameHost.RunUntil(() => Application.loadedLevelName == "ChooseMenu", 3);
 		GameHost.Run(0.2f);
-		for(int i = 0; i < 5; i++) GameHost.Key(KeyCode.Return);
+	}
+
+	/// <summary>Return on Next: the fight.</summary>
+	internal static void StartFight()
+	{
+		GameHost.Key(KeyCode.Return);
 		GameHost.RunUntil(() => Application.loadedLevelName == "Fighting", 3);
 		GameHost.Run(0.2f);
 	}

@@ -20,8 +20,6 @@ public class StationTests
 		return GameObject.Find(name).renderer.material.color == new Color(1, 1, 0, 1);
 	}
 
-	static bool Loaded(string scene) { return Application.loadedLevelName == scene; }
-
 	static int Count(TestStation station, string line) { return station.Received.Count(l => l == line); }
 
 	/// <summary>Drops what a failed test left unread, so that it does not steer the next one.</summary>
@@ -40,13 +38,13 @@ public class StationTests
 			station.WaitConnected();
 			Say(station, "Key:Down", () => Lit("BTTraining"));	// versus is locked in the demo: skipped
 			Say(station, "Key:Up", () => Lit("BTSingle"));
-			Say(station, "Key:Enter", () => Loaded("ChooseMenu"));
+			Say(station, "Key:Enter", () => GameHost.Loaded("ChooseMenu"));
 			GameHost.Run(0.2f);
 			Say(station, "Key:Enter\nKey:Enter\nKey:Enter\nKey:Enter", () => Lit("Next"));	// Enter steps down the rows
-			Say(station, "Key:Enter", () => Loaded("Fighting"));
+			Say(station, "Key:Enter", () => GameHost.Loaded("Fighting"));
 			GameHost.Run(0.2f);
 			Say(station, "Button:Menu:Press", () => Time.timeScale == 0);
-			Say(station, "Key:Right\nKey:Enter", () => Loaded("MainMenu"));	// Continue → Quit
+			Say(station, "Key:Right\nKey:Enter", () => GameHost.Loaded("MainMenu"));	// Continue → Quit
 		} finally {
 			Drop();
 		}

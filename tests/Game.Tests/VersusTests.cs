@@ -94,18 +94,14 @@ public class VersusTests
 	/// <summary>Return on the main menu's item: the choose menu in that game mode.</summary>
 	static void Choose(int mode)
 	{
-		GameHost.Key(KeyCode.Return);
-		GameHost.RunUntil(() => Application.loadedLevelName == "ChooseMenu", 3);
-		GameHost.Run(0.2f);
+		StartTests.OpenChooseMenu();
 		Assert.Equal(mode, MainProcess.GameMode);
 	}
 
 	/// <summary>Return on Next: the fight, run until play begins.</summary>
 	static void Fight(out PlayerData me, out PlayerData enemy)
 	{
-		GameHost.Key(KeyCode.Return);
-		GameHost.RunUntil(() => Application.loadedLevelName == "Fighting", 3);
-		GameHost.Run(0.2f);
+		StartTests.StartFight();
 		me = GameHost.Find<PlayerData>("P1");
 		enemy = GameHost.Find<PlayerData>("P2");
 		GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
