@@ -6,6 +6,7 @@ public partial class showOffLineUI : MonoBehaviour {
 public Texture[] showOffLine_Textures =new Texture [2];//"オフライン" テクスチャ
 private int board_X;
 private int board_Y;
+private int EscFrame = -1;
 
 private  void  Start (){
 	board_X = (Screen.width-showOffLine_Textures[0].width)/2;
@@ -32,11 +33,10 @@ private  void  OnGUI (){
 	}
 
 	// Escape is checked only while a player is offline, inside OnGUI, which can run several times
-	// per frame; GetKeyDown stays true for the whole frame, so the message may be sent more than
-	// once before quitting.
+	// per frame while GetKeyDown stays true; EscFrame sends the message once a frame.
 	if(customize.P1_offLine==true || customize.P2_offLine==true){
-		if(Input.GetKeyDown(KeyCode.Escape)){
-			
+		if(Input.GetKeyDown(KeyCode.Escape) && EscFrame!=Time.frameCount){
+			EscFrame=Time.frameCount;
 			GameFifo.SendMsg("EscGame","1P");
 
 			Application.Quit ();
