@@ -203,8 +203,9 @@ public class GlobalSetting : MonoBehaviour {
                  
          MousePic = (Texture2D)Resources.Load("Photos/mouse", typeof(Texture2D));
          
-         // This caps frame output at 30 per second.
-         QualitySettings.maxQueuedFrames = 30;
+         // Two queued frames at most (the engine's default) keep the input lag short; the target
+         // frame rate caps output at 30 per second.
+         QualitySettings.maxQueuedFrames = 2;
          Application.targetFrameRate = 30;
          
          Array array = new Array(new object[] { "0","1","2","3","4","5","6","7","8","9",

@@ -20,6 +20,7 @@ public class MainMenuProcess : MonoBehaviour
     private bool IsHilight = true;
     private GameObject OldHilightMenu;
     private bool onlyRunOne;
+    private bool IsMouseDown;
 
     public void Start()
     {
@@ -83,9 +84,12 @@ public class MainMenuProcess : MonoBehaviour
         if (MenuRow == -1)
             MoveMenu(1, 0);
         KeyCode keyPress = GlobalSetting.GetKeyPress();
-        if ((keyPress == KeyCode.Return) || Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonDown(0))
+            IsMouseDown = true;
+        if ((keyPress == KeyCode.Return) || (Input.GetMouseButtonUp(0) && IsMouseDown && !MainProcess.IsAndroid))
         {
-            // Return or a mouse release activates the highlighted item with action 2.
+            // Return or the release of a press made in this scene activates the highlighted item
+            // with action 2; on Android the tap itself activates the item it hit (CheckPadInput).
             string key = "m" + MenuRow + "," + MenuColumn;
             if (Menus.Contains(key))
                 SetMenuAction((GameObject) Menus[key], 2);

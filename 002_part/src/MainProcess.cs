@@ -1136,7 +1136,7 @@ public virtual void CheckFIFO(){
             string sKey=ShowCountScript.DetectKey();
 			// On Android, holding Up or Down keeps the guard on. Parry:Off is sent once, on the
 			// first frame neither key is down.
-			if(Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.DownArrow)) {
+			if(Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow)) {
 				if(!IsEvritra1P_Parry) {
 					IsEvritra1P_Parry=true;
 					p1.AddKeyQueue("Parry:On");

@@ -47,6 +47,7 @@ public class MenuProcess : MonoBehaviour{
 	float ClickTime = 0;
 	float MoveTime = 0;
 	bool IsHilight = true;
+	bool IsMouseDown = false;
 	GameObject OldHilightMenu = null;
 	public virtual void  Start ()
 	{
@@ -269,7 +270,10 @@ public class MenuProcess : MonoBehaviour{
 			keyCode = KeyCode.Return;
 		}
 
-		if (keyCode == KeyCode.Return || Input.GetMouseButtonUp(0)) {
+		// Only the release of a press made in this scene confirms; on Android the tap itself
+		// activates the item it hit (CheckPadInput), not the release.
+		if (Input.GetMouseButtonDown(0)) IsMouseDown = true;
+		if (keyCode == KeyCode.Return || (Input.GetMouseButtonUp(0) && IsMouseDown && !MainProcess.IsAndroid)) {
 			// Both lines only log; a repeated CheckEnter call may differ only if it changes state.
 			if (GameFifo.CheckEnter()) Debug.Log("  GameFifo.CheckEnter() =true ");
 			if (GameFifo.CheckEnter()) Debug.Log("  GameFifo.CheckEnter() =true ");

@@ -28,14 +28,16 @@ public class PlayerSelect : MonoBehaviour
 
 	public virtual void OnMouseDown()
 	{
+		// Past either end the index wraps round to the other.
 		if( PlayID == 1 )
 		{
-			// No bounds check: moving past either end makes Update throw on Photos[i].
 			i --;
+			if( i < 0 ) i = Photos.Length - 1;
 			}
 		else if( PlayID == 3 )
 		{
 			i ++;
+			if( i >= Photos.Length ) i = 0;
 			}
 	}
 

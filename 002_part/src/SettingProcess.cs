@@ -116,8 +116,9 @@ public class SettingProcess : MonoBehaviour
 
 
         // Enter or a mouse release triggers action 2 on the highlighted item, then the input queue
-        // is emptied so the same press is not handled twice.
-        if (vKey == KeyCode.Return || Input.GetMouseButtonUp(0) ) //Up
+        // is emptied so the same press is not handled twice. A release that ends a drag is left to
+        // the drag below, and on Android the tap itself acts (CheckPadInput).
+        if (vKey == KeyCode.Return || (Input.GetMouseButtonUp(0) && !chicken && !MainProcess.IsAndroid) ) //Up
         {
 			string vKeyStr = "m"+MenuRow+","+MenuColumn;
 			if( Menus.Contains(vKeyStr) ) SetMenuAction( (GameObject)Menus[vKeyStr]  ,2);
@@ -190,8 +191,7 @@ public class SettingProcess : MonoBehaviour
 		{
 			RaycastHit vHit = new RaycastHit();
 			
-			// Every press clears the drag mode. Anything other than the three thumbs leaves
-			// chicken set but no mode.
+			// Every press clears the drag mode; only the three thumbs are dragged.
 			bIsSettingSound = false;
 			bIsSettingMusic = false;
 			bIsSettingResolution = false;
@@ -205,9 +205,11 @@ public class SettingProcess : MonoBehaviour
 				if( chicken.name == "SettingSoundVol" ) bIsSettingSound = true;
 				else if( chicken.name == "SettingMusicVol" ) bIsSettingMusic = true;
 				else if( chicken.name == "SettingResolutionVol" ) bIsSettingResolution = true;
-				else return;
+				else { chicken = null; return; }
 				
 				offSet = chicken.position - vRay.origin;
+				// The thumb's own value until the mouse moves it.
+				fVolPercent = (chicken.position.x-fMinX)*fVolUnit*10;
 				Debug.Log("offSet:"+offSet);
 				
 				// Made kinematic while dragged so physics does not move it, and restored on

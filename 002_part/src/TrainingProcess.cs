@@ -313,13 +313,14 @@ public class TrainingProcess : MonoBehaviour
 		// other change in between is not counted again.
 		if( AttackResule1 == p1.AttackResule && AttackResule2 == p2.AttackResule )
 		return;
+		bool IsNew2 = AttackResule2 != p2.AttackResule;
 		AttackResule1 = p1.AttackResule;
 		AttackResule2 = p2.AttackResule;
 		if( OKCount >= 5 )
 		OKCount = 0;
 		bool IsOK = false;
 		// Steps 1-4 and 7 need a p1 attack of the named kind with result 1 or 2. Steps 5 and 6
-		// instead check p2's result, 3 and 2, against the AI attacks set in NextStep.
+		// instead check a new p2 result, 3 and 2, against the AI attacks set in NextStep.
 		if( GameStep == 1 )
 		{
 			if( key2 == "LeftJab" || key2 == "RightJab" )
@@ -346,12 +347,12 @@ public class TrainingProcess : MonoBehaviour
 		}
 		else if( GameStep == 5 )
 		{
-			if( AttackResule2 == 3 )
+			if( IsNew2 && AttackResule2 == 3 )
 			IsOK = true;
 		}
 		else if( GameStep == 6 )
 		{
-			if( AttackResule2 == 2 )
+			if( IsNew2 && AttackResule2 == 2 )
 			IsOK = true;
 		}
 		else if( GameStep == 7 )

@@ -9,7 +9,7 @@ public class Video : MonoBehaviour
     /// <summary>
     /// Waits 12 seconds, then moves on to scene index 1.
     /// </summary>
-    public virtual IEnumerator Main()
+    public virtual IEnumerator Start()
     {
         yield return new WaitForSeconds(12);
         Application.LoadLevel(1);

@@ -15,6 +15,7 @@ public class brightControl : MonoBehaviour
     }
     public virtual IEnumerator Start()
     {
+        StartCoroutine(Main());
         iTween.colorTo(go, iTween.Hash("r", 1, "g", 1, "b", 1, "time", 3, "delay", 1));
         // The first tween finishes at 4 s (1 s delay + 3 s), so the fade to black starts right
         // after it.

@@ -317,7 +317,8 @@ namespace UnityEngine
             return messages[key] = found;
         }
 
-        // Calls a message by name; an IEnumerator result runs as a coroutine. Exceptions are logged.
+        // Calls a message by name; an IEnumerator result runs as a coroutine, except Main's (the
+        // engine starts no coroutine under that name). Exceptions are logged.
         internal static void Send(MonoBehaviour b, string name, params object[] args)
         {
             var m = FindMessage(b.GetType(), name, args.Length);
@@ -325,7 +326,7 @@ namespace UnityEngine
             object result;
             try { result = m.Invoke(b, args.Length == 0 ? null : args); }
             catch (Exception ex) { LogException(ex); return; }
-            if (result is IEnumerator e && !b.destroyed) StartCoroutine(b, e);
+            if (result is IEnumerator e && !b.destroyed && name != "Main") StartCoroutine(b, e);
         }
 
         internal static void LogException(Exception ex)

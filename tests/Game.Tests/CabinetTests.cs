@@ -25,10 +25,7 @@ public class CabinetTests
 	{
 		using var station = line == null ? null : new TestStation("1P");
 		Build(flags, () => {
-			StartTests.TypeIntoFight();
-			PlayerData me = GameHost.Find<PlayerData>("P1");
-			GameHost.Find<PlayerData>("P2").AIMode = 0;
-			GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
+			PlayerData me = Fight();
 			Func<bool> reached = () => me.NowAction.AnimName == result || GameHost.Drawn(result);
 			if(line != null) {
 				station.WaitConnected();
@@ -39,6 +36,28 @@ public class CabinetTests
 			if(key != KeyCode.None) GameHost.Key(key);
 			GameHost.RunUntil(reached, 2);
 		});
+	}
+
+	[Fact]
+	public void OnAndroidAHeldArrowKeepsTheGuardUpTillItIsLetGo()
+	{
+		Build("IsAndroid=true", () => {
+			PlayerData me = Fight();
+			Host.PressKey(KeyCode.DownArrow);
+			GameHost.Run(2);
+			Assert.Equal("TopParryPosition", me.NowAction.AnimName);
+			Host.ReleaseKey(KeyCode.DownArrow);
+			GameHost.RunUntil(() => me.NowAction.AnimName == "FistPosition", 1);
+		});
+	}
+
+	/// <summary>Typed into a fight against the computer, held still; 1P once play begins.</summary>
+	static PlayerData Fight()
+	{
+		StartTests.TypeIntoFight();
+		GameHost.Find<PlayerData>("P2").AIMode = 0;
+		GameHost.RunUntil(() => GameHost.GameStep() == 3, 10);
+		return GameHost.Find<PlayerData>("P1");
 	}
 
 	[Fact]
@@ -58,7 +77,7 @@ public class CabinetTests
 	/// Sets the flags ("NAME=true|false ...") the way the start's arguments do, runs the body, and
 	/// puts back the flags, the remote type the station reported and the time scale.
 	/// </summary>
-	static void Build(string flags, Action body)
+	internal static void Build(string flags, Action body)
 	{
 		string[] saved = flags.Split(' ').Select(f => f.Split('=')[0])
 			.Select(name => name + "=" + typeof(MainProcess).GetField(name).GetValue(null)).ToArray();

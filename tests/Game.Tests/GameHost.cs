@@ -76,6 +76,15 @@ public class GameHost : IDisposable
 		}
 	}
 
+	/// <summary>Presses the left mouse button where the mouse is and lets it go a frame later.</summary>
+	public static void Click()
+	{
+		Host.PressMouse(0);
+		Host.Step(Frame);
+		Host.ReleaseMouse(0);
+		Host.Step(Frame);
+	}
+
 	/// <summary>Loads a scene and runs until it is loaded and started.</summary>
 	public static void Load(string scene)
 	{

@@ -51,6 +51,50 @@ public class MenuJobTests
 		}
 	}
 
+	/// <summary>
+	/// On the desktop: a click on the sound thumb keeps its level and lets go of the thumb; the
+	/// resolution thumb dragged to the track's left end takes level 0 on its release; a click on
+	/// Back opens the main menu, where its release opens nothing more.
+	/// </summary>
+	[Fact]
+	public void OnTheDesktopAReleaseActsOnlyOnWhatItsPressBegan()
+	{
+		float sound = SoundProcess.fSoundVol;
+		int level = GlobalSetting.ResolutionLevel, width = Screen.width, height = Screen.height;
+		Vector3 mouse = Input.mousePosition;
+		CabinetTests.Build("IsAndroid=false", () => {
+			try {
+				GameHost.Load("Setting");
+				Vector3 thumb = GameObject.Find("SettingSoundVol").transform.position;
+				WidgetTests.Point(thumb.x, thumb.y);
+				GameHost.Click();
+				WidgetTests.Point(-3, thumb.y);
+				Assert.Equal(thumb, GameObject.Find("SettingSoundVol").transform.position);
+				Assert.Equal(sound, SoundProcess.fSoundVol, 2);
+
+				Transform resolution = GameObject.Find("SettingResolutionVol").transform;
+				WidgetTests.Point(resolution.position.x, resolution.position.y);
+				Host.PressMouse(0);
+				Host.Step(GameHost.Frame);
+				WidgetTests.Point(-3, resolution.position.y);
+				Host.ReleaseMouse(0);
+				Host.Step(GameHost.Frame);
+				Assert.Equal(0, GlobalSetting.ResolutionLevel);
+				Assert.Equal((800, 480), (Screen.width, Screen.height));
+
+				WidgetTests.Point(0.52f, -3);	// Back
+				GameHost.Click();
+				GameHost.Run(1);
+				Assert.Equal("MainMenu", Application.loadedLevelName);
+			} finally {
+				Host.MoveMouse(mouse.x, mouse.y);
+				SoundProcess.SetAllSoundVolume(sound);
+				GlobalSetting.ResolutionLevel = level;
+				Screen.SetResolution(width, height, true);
+			}
+		});
+	}
+
 	[Fact]
 	public void ExitTellsBothStationsToCloseThenQuits()
 	{

@@ -40,6 +40,38 @@ public class StartTests
 		GameHost.Run(0.2f);
 	}
 
+	/// <summary>
+	/// On Android (the default build) a tap opens the item it hits, and a tap beside the items
+	/// opens nothing, not even the highlighted one.
+	/// </summary>
+	[Fact]
+	public void OnAndroidATapOpensOnlyTheItemItHits()
+	{
+		Vector3 mouse = Input.mousePosition;
+		void TapBeside()
+		{
+			Host.MoveMouse(10, 10);
+			GameHost.Click();
+			GameHost.Run(1);
+		}
+		CabinetTests.Build("IsAndroid=true", () => {
+			try {
+				GameHost.Load("MainMenu");
+				TapBeside();
+				Assert.Equal("MainMenu", Application.loadedLevelName);	// Single is highlighted
+				OpenChooseMenu();
+				GameHost.Key(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+				TapBeside();
+				Assert.Equal("ChooseMenu", Application.loadedLevelName);	// Next is highlighted
+				WidgetTests.Point(-1.5f, -3.9f);	// Next
+				GameHost.Click();
+				GameHost.RunUntil(() => Application.loadedLevelName == "Fighting", 1);
+			} finally {
+				Host.MoveMouse(mouse.x, mouse.y);
+			}
+		});
+	}
+
 	[Fact]
 	public void TypedKeysGoIntoAFightAndBackThroughThePauseMenu()
 	{

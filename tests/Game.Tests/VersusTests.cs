@@ -60,6 +60,25 @@ public class VersusTests
 		});
 	}
 
+	/// <summary>A click on Single opens the choose menu, where its release moves no arrow.</summary>
+	[Fact]
+	public void OnTheDesktopAClickOnAMenuItemChangesNoChoiceInTheNextMenu()
+	{
+		Vector3 mouse = Input.mousePosition;
+		FullVersion(() => CabinetTests.Build("IsAndroid=false", () => {
+			try {
+				GameHost.Load("MainMenu");	// again, now in the full version
+				WidgetTests.Point(0, 3.75f);	// Single
+				GameHost.Click();
+				GameHost.Run(0.5f);
+				Assert.Equal("ChooseMenu", Application.loadedLevelName);
+				Assert.Equal("Photos/PlayerRocky", Shows("P1"));
+			} finally {
+				Host.MoveMouse(mouse.x, mouse.y);
+			}
+		}));
+	}
+
 	/// <summary>
 	/// Runs the body in the full version: the game starts in the demo (its first menu sets the
 	/// demo's limits), with no licence reply left waiting that would set the version back. Then

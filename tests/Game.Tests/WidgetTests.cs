@@ -72,7 +72,7 @@ public class WidgetTests
 	}
 
 	/// <summary>Moves the mouse onto a point of the menu: its cameras show 10 units high.</summary>
-	static void Point(float x, float y)
+	internal static void Point(float x, float y)
 	{
 		float unit = Screen.height / 10f;
 		Host.MoveMouse(Screen.width / 2 + x * unit, Screen.height / 2 + y * unit);
@@ -89,7 +89,8 @@ public class WidgetTests
 	}
 
 	/// <summary>
-	/// The main menu without its process: on any mouse release it would open its highlighted item.
+	/// The main menu without its process: off Android, a mouse release would open its highlighted
+	/// item.
 	/// </summary>
 	static void MenuForClicks()
 	{
@@ -124,6 +125,8 @@ public class WidgetTests
 			select.PlayID = 1;	// the left arrow
 			Click(6, -2);
 			Assert.Same(select.Photos[0], select.renderer.material.mainTexture);
+			Click(6, -2);	// left of the first photo: round to the last
+			Assert.Same(select.Photos[1], select.renderer.material.mainTexture);
 			Point(6, 4);
 			Assert.Equal(Color.gray, select.renderer.material.color);
 		} finally {
