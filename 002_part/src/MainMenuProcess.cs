@@ -20,7 +20,7 @@ public class MainMenuProcess : MonoBehaviour
     private bool IsHilight = true;
     private GameObject OldHilightMenu;
     private bool onlyRunOne;
-    private bool IsMouseDown;
+    private bool IsPressBeside;
 
     public void Start()
     {
@@ -85,11 +85,15 @@ public class MainMenuProcess : MonoBehaviour
             MoveMenu(1, 0);
         KeyCode keyPress = GlobalSetting.GetKeyPress();
         if (Input.GetMouseButtonDown(0))
-            IsMouseDown = true;
-        if ((keyPress == KeyCode.Return) || (Input.GetMouseButtonUp(0) && IsMouseDown && !MainProcess.IsAndroid))
         {
-            // Return or the release of a press made in this scene activates the highlighted item
-            // with action 2; on Android the tap itself activates the item it hit (CheckPadInput).
+            RaycastHit pressHit = new RaycastHit();
+            IsPressBeside = !Physics.Raycast(GameObject.Find("Camera").camera.ScreenPointToRay(Input.mousePosition), out pressHit, float.PositiveInfinity);
+        }
+        if ((keyPress == KeyCode.Return) || (Input.GetMouseButtonUp(0) && IsPressBeside && !MainProcess.IsAndroid))
+        {
+            // Return, or the release of a press made in this scene beside the items, activates the
+            // highlighted item with action 2. A press on an item has activated that item itself
+            // (OnMouseDown; on Android, CheckPadInput).
             string key = "m" + MenuRow + "," + MenuColumn;
             if (Menus.Contains(key))
                 SetMenuAction((GameObject) Menus[key], 2);

@@ -47,7 +47,7 @@ public class MenuProcess : MonoBehaviour{
 	float ClickTime = 0;
 	float MoveTime = 0;
 	bool IsHilight = true;
-	bool IsMouseDown = false;
+	bool IsPressBeside = false;
 	GameObject OldHilightMenu = null;
 	public virtual void  Start ()
 	{
@@ -270,10 +270,13 @@ public class MenuProcess : MonoBehaviour{
 			keyCode = KeyCode.Return;
 		}
 
-		// Only the release of a press made in this scene confirms; on Android the tap itself
-		// activates the item it hit (CheckPadInput), not the release.
-		if (Input.GetMouseButtonDown(0)) IsMouseDown = true;
-		if (keyCode == KeyCode.Return || (Input.GetMouseButtonUp(0) && IsMouseDown && !MainProcess.IsAndroid)) {
+		// Only the release of a press made in this scene beside the items confirms: a press on an
+		// item has activated that item itself (OnMouseDown; on Android, CheckPadInput).
+		if (Input.GetMouseButtonDown(0)) {
+			RaycastHit pressHit = new RaycastHit();
+			IsPressBeside = !Physics.Raycast(GameObject.Find("Camera").GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out pressHit, float.PositiveInfinity);
+		}
+		if (keyCode == KeyCode.Return || (Input.GetMouseButtonUp(0) && IsPressBeside && !MainProcess.IsAndroid)) {
 			// Both lines only log; a repeated CheckEnter call may differ only if it changes state.
 			if (GameFifo.CheckEnter()) Debug.Log("  GameFifo.CheckEnter() =true ");
 			if (GameFifo.CheckEnter()) Debug.Log("  GameFifo.CheckEnter() =true ");

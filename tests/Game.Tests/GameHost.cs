@@ -76,11 +76,11 @@ public class GameHost : IDisposable
 		}
 	}
 
-	/// <summary>Presses the left mouse button where the mouse is and lets it go a frame later.</summary>
-	public static void Click()
+	/// <summary>Presses the left mouse button where the mouse is and lets it go a frame (or hold) later.</summary>
+	public static void Click(float hold = Frame)
 	{
 		Host.PressMouse(0);
-		Host.Step(Frame);
+		Run(hold);
 		Host.ReleaseMouse(0);
 		Host.Step(Frame);
 	}

@@ -54,7 +54,8 @@ public class MenuJobTests
 	/// <summary>
 	/// On the desktop: a click on the sound thumb keeps its level and lets go of the thumb; the
 	/// resolution thumb dragged to the track's left end takes level 0 on its release; a click on
-	/// Back opens the main menu, where its release opens nothing more.
+	/// Back opens the main menu, where its release opens nothing more, nor does a click on the
+	/// demo's locked Versus.
 	/// </summary>
 	[Fact]
 	public void OnTheDesktopAReleaseActsOnlyOnWhatItsPressBegan()
@@ -83,6 +84,10 @@ public class MenuJobTests
 				Assert.Equal((800, 480), (Screen.width, Screen.height));
 
 				WidgetTests.Point(0.52f, -3);	// Back
+				GameHost.Click();
+				GameHost.Run(1);
+				Assert.Equal("MainMenu", Application.loadedLevelName);
+				WidgetTests.Point(0, 2.25f);	// Versus
 				GameHost.Click();
 				GameHost.Run(1);
 				Assert.Equal("MainMenu", Application.loadedLevelName);

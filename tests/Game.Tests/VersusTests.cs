@@ -60,9 +60,12 @@ public class VersusTests
 		});
 	}
 
-	/// <summary>A click on Single opens the choose menu, where its release moves no arrow.</summary>
+	/// <summary>
+	/// A click on Single opens the choose menu, where its release moves no arrow; a click on 1P's
+	/// left arrow steps once, however long the button is held.
+	/// </summary>
 	[Fact]
-	public void OnTheDesktopAClickOnAMenuItemChangesNoChoiceInTheNextMenu()
+	public void OnTheDesktopAClickActsOnlyOnTheItemItHits()
 	{
 		Vector3 mouse = Input.mousePosition;
 		FullVersion(() => CabinetTests.Build("IsAndroid=false", () => {
@@ -73,6 +76,9 @@ public class VersusTests
 				GameHost.Run(0.5f);
 				Assert.Equal("ChooseMenu", Application.loadedLevelName);
 				Assert.Equal("Photos/PlayerRocky", Shows("P1"));
+				WidgetTests.Point(-6.5f, 2.5f);	// 1P's left arrow
+				GameHost.Click(0.2f);
+				Assert.Equal("Photos/PlayerAli", Shows("P1"));
 			} finally {
 				Host.MoveMouse(mouse.x, mouse.y);
 			}
