@@ -88,21 +88,11 @@ public class WidgetTests
 		Host.Step(GameHost.Frame);
 	}
 
-	/// <summary>
-	/// The main menu without its process: off Android, a mouse release would open its highlighted
-	/// item.
-	/// </summary>
-	static void MenuForClicks()
-	{
-		GameHost.Find<MainMenuProcess>("Main Camera").enabled = false;
-	}
-
 	[Fact]
 	public void HoveredWidgetsSwapTexturesStepAsideAndPickPhotos()
 	{
 		Vector3 mouse = Input.mousePosition;
 		GameHost.Load("MainMenu");
-		MenuForClicks();
 		try {
 			MouseEE swap = Widget(6, 2).AddComponent<MouseEE>();
 			swap.texture1 = new Texture2D(8, 8);
@@ -180,12 +170,10 @@ public class WidgetTests
 		Vector3 mouse = Input.mousePosition;
 		try {
 			GameHost.Load("MainMenu");
-			MenuForClicks();
 			Widget(6, 0).AddComponent<EnterSence>().InSenceID = 3;
 			Click(6, 0);
 			Assert.Equal("Setting", Application.loadedLevelName);
 			GameHost.Load("MainMenu");
-			MenuForClicks();
 			Widget(6, 0).AddComponent<MenuStartPlay>();
 			Click(6, 0);
 			Assert.Equal("Fighting", Application.loadedLevelName);
@@ -212,7 +200,6 @@ public class WidgetTests
 			Assert.False(GameObject.Find("BTGetFullVer").renderer.enabled);
 
 			station.WaitConnected();
-			MenuForClicks();
 			Widget(6, 0).AddComponent<GetFullVer>();
 			Click(6, 0);
 			GameHost.Run(0.8f);
