@@ -9,7 +9,7 @@ using System;
 [System.Serializable]
 public class MenuChooseMode : MonoBehaviour{public int GameMode;public string LoadSenceName="";private MainMenuProcess MP;private MenuProcess CP;private MainMenuProcess SP;private bool IsMouseMode;private float ClickTime;public MenuChooseMode(){LoadSenceName = string.Empty;IsMouseMode=true;}
 
-public virtual  void  Start (){GameObject MPObj;MPObj=null;MPObj=GameObject.Find("Main Camera");
+public virtual  void  Start (){GameObject MPObj=GameObject.Find("Main Camera");
 if(MPObj)MP=(MainMenuProcess)MPObj.GetComponent(typeof(MainMenuProcess));MPObj=GameObject.Find("MenuProcess");if(MPObj)CP=(MenuProcess)MPObj.GetComponent(typeof(MenuProcess));}
 
 public virtual  void  SetMenuAction ( int  ActionType  ){IsMouseMode=false;if(ActionType==0)OnMouseExit();else 	if(ActionType==1)OnMouseEnter();else 	if(ActionType==2)StartCoroutine(OnMouseDown());else 	if(ActionType==10)SetSelected(false);else 	if(ActionType==11)SetSelected(true);IsMouseMode=true;}

@@ -10,26 +10,26 @@ public class Start2 : MonoBehaviour
     /// <summary>
     /// Static, so the index outlives scene loads.
     /// </summary>
-    static int i;
+    static int PictureIndex;
     public int iSRunOnce;
     
     // Update is called once per frame
     public virtual void Update ()
     {
-        // test sets iSRunOnce before its first yield, so only one coroutine starts.
-        if(iSRunOnce == 0) { StartCoroutine(test()); }
+        // WaitThenLoadMainMenu sets iSRunOnce before its first yield, so only one coroutine starts.
+        if(iSRunOnce == 0) { StartCoroutine(WaitThenLoadMainMenu()); }
     }
 
     public virtual void OnGUI()
     {
-        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), text2d[i]);
+        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), text2d[PictureIndex]);
     }
 
-    public virtual IEnumerator test()
+    public virtual IEnumerator WaitThenLoadMainMenu()
     {
         iSRunOnce = 1;
         yield return new WaitForSeconds(8);
-        i++;
+        PictureIndex++;
         Application.LoadLevel(1);
     }
 }

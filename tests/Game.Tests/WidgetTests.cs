@@ -32,7 +32,7 @@ public class WidgetTests
 	public void IntroScriptsGoOnToTheMainMenuAtTheirTimeOrOnEscape()
 	{
 		// Start2's picture index is static and goes up each time: put back afterwards.
-		FieldInfo picture = typeof(Start2).GetField("i", BindingFlags.NonPublic | BindingFlags.Static);
+		FieldInfo picture = typeof(Start2).GetField("PictureIndex", BindingFlags.NonPublic | BindingFlags.Static);
 		object shown = picture.GetValue(null);
 		try {
 			Intro().AddComponent<Start2>().text2d = new[] { new Texture2D(8, 8), new Texture2D(8, 8) };
