@@ -208,15 +208,15 @@ public class GlobalSetting : MonoBehaviour {
          QualitySettings.maxQueuedFrames = 2;
          Application.targetFrameRate = 30;
          
-         Array array = new Array(new object[] { "0","1","2","3","4","5","6","7","8","9",
+         Array textNames = new Array(new object[] { "0","1","2","3","4","5","6","7","8","9",
                                "1P","2P","CPU","ali","continue","GO","KO","pase",
                                 "quit","rocky","tko","tyson","vs",
                                 "Round","Fight","Time's Up" ,"Game Over" , "MaoHao",
                                 "Draw","You Win","You Lose","1P Win","2P Win"});
          // Each image is stored under "text-" plus its name, and GetTextPic adds the same prefix.
          // A name added to this list must have a matching resource under "text/".
-         for(int i=0;i<array.length;i++ ) {
-             Texts["text-"+array[i]] = (Texture2D)Resources.Load("text/text-"+array[i], typeof(Texture2D));
+         for(int i=0;i<textNames.length;i++ ) {
+             Texts["text-"+textNames[i]] = (Texture2D)Resources.Load("text/text-"+textNames[i], typeof(Texture2D));
          }
          
           
