@@ -77,16 +77,16 @@ public class TrainingProcess : MonoBehaviour
 		ContinuePic2 = (Texture2D)Resources.Load("text/text-stdContinue2", typeof(Texture2D));
 		QuitPic2 = (Texture2D)Resources.Load("text/text-quit2", typeof(Texture2D));
 		Pictures.Add( "ActionBlack" , Resources.Load("training/ActionBlack") );
-		Texture2D text = null;
+		Texture2D picture = null;
 		string key = string.Empty;
 		// Content0..Content8 cover every GameStep; missing ones are skipped, so OnGUI checks
 		// Contains before drawing.
 		for( int i= 0 ; i < 9 ; i++ )
 		{
 			{ key = "Content"+i ;
-			text = (Texture2D)Resources.Load("training/"+key);
-			if( text )
-			Pictures.Add(key, text);
+			picture = (Texture2D)Resources.Load("training/"+key);
+			if( picture )
+			Pictures.Add(key, picture);
 			}
 		}
 		for( int i= 1 ; i <= 2 ; i++ )
@@ -98,10 +98,10 @@ public class TrainingProcess : MonoBehaviour
 				for( int k= 1 ; k < 7 ; k++ )
 				{
 					{ key = "device"+i+"/Action"+j+"-"+k ;
-					text = (Texture2D)Resources.Load("training/"+key);
-					if( text )
+					picture = (Texture2D)Resources.Load("training/"+key);
+					if( picture )
 					{
-					Pictures.Add(key, text);
+					Pictures.Add(key, picture);
 					}
 					else{
 					break;
@@ -110,23 +110,23 @@ public class TrainingProcess : MonoBehaviour
 				}
 			}
 		}
-		GameObject gameObject = GameObject.Find("HanDi");
-		GameObject gameObject2 = GameObject.Find("xue");
+		GameObject hanDi = GameObject.Find("HanDi");
+		GameObject xue = GameObject.Find("xue");
 		this.player2 = GameObject.Find("Player2");
-		GameObject gameObject3 = GameObject.Find("Player1");
-		GameObject gameObject4 = null;
+		GameObject placeholder = GameObject.Find("Player1");
+		GameObject p1Alpha = null;
 		CharacterData characterData = (CharacterData)GlobalSetting.Characters[MainProcess.Game1P];
 		// Hides the placeholder's own renderers; the spawned prefabs below take its place,
 		// position and rotation.
-		Renderer[] renderer = gameObject3.GetComponentsInChildren<Renderer>();
+		Renderer[] renderer = placeholder.GetComponentsInChildren<Renderer>();
 		for( int i= 0 ; i < renderer.Length ; i++ )
 		{
 			Renderer o = renderer[i];
 			o.enabled = false;
 		}
-		this.player1 = this.SetPlayerObject("P1", characterData.PrefabName, gameObject3, 9);
+		this.player1 = this.SetPlayerObject("P1", characterData.PrefabName, placeholder, 9);
 		// A second copy on layer 11 is handed to p1.Init alongside the main model on layer 9.
-		gameObject4 = this.SetPlayerObject("P1Alpha", characterData.AlphaPrefabName, gameObject3, 11);
+		p1Alpha = this.SetPlayerObject("P1Alpha", characterData.AlphaPrefabName, placeholder, 11);
 		if( player1 )
 		this.p1 = (PlayerData)player1.GetComponent(typeof(PlayerData));
 		if( player2 )
@@ -134,18 +134,17 @@ public class TrainingProcess : MonoBehaviour
 		if( p1 )
 		{
 			this.p1.Character = (CharacterData)GlobalSetting.Characters[MainProcess.Game1P];
-			this.p1.Init(1, gameObject4, this.player2, this.cam1.camera);
+			this.p1.Init(1, p1Alpha, this.player2, this.cam1.camera);
 			this.p1.StartGame();
 		}
 		if( p2 )
 		{
 			// Only player2's hand events are rewired here; player1 gets this in SetPlayerObject.
-			this.SetParent((GameObject)this.player2);
+			this.SetParent(this.player2);
 			this.p2.Character = (CharacterData)GlobalSetting.Characters[0];
 			this.p2.AIMode = 1;
 			this.p2.AIAsignAction = string.Empty;
-			PlayerData playerData = this.p2;
-			playerData.Init(2, null, this.player1, null);
+			this.p2.Init(2, null, this.player1, null);
 			this.p2.StartGame();
 		}
 		// Starting at -1 lets NextStep raise GameStep to 0, the intro screen, through the same
@@ -163,21 +162,20 @@ public class TrainingProcess : MonoBehaviour
 		if( !p1 || !p2 )
 		return;
 		int x = Screen.width;
-		int num = Screen.height;
-		// Percent-of-screen units; num4 ends up unused, and every panel below is sized from height
+		int height = Screen.height;
+		// Percent-of-screen units; unit ends up unused, and every panel below is sized from height
 		// alone.
-		float num2 = (float)x / 100;
-		float num3 = (float)num / 100;
-		float num4 = num2;
-		if( num4 > num3 )
-		num4 = num3;
-		GUI.DrawTexture(new Rect((float)x - (float)num * 0.53f, (float)num * 0.02f, (float)num * 0.5f, (float)num * 0.98f), texture1);
+		float widthUnit = (float)x / 100;
+		float heightUnit = (float)height / 100;
+		float unit = widthUnit;
+		if( unit > heightUnit )
+		unit = heightUnit;
+		GUI.DrawTexture(new Rect(x - height * 0.53f, height * 0.02f, height * 0.5f, height * 0.98f), texture1);
 		Texture2D texture = null;
-		string key = string.Empty;
-		key = "Content"+GameStep;
+		string key = "Content"+GameStep;
 		if( Pictures.Contains( key ) )
-		GUI.DrawTexture(new Rect((float)x - (float)num * 0.53f, (float)num * 0.65f, (float)num * 0.5f, (float)num * 0.3f), (Texture)Pictures[key]);
-		GUI.DrawTexture(new Rect((float)x - (float)num * 0.5f, (float)num * 0.13f, (float)num * 0.44f, (float)num * 0.38f), (Texture)Pictures["ActionBlack"]);
+		GUI.DrawTexture(new Rect(x - height * 0.53f, height * 0.65f, height * 0.5f, height * 0.3f), (Texture)Pictures[key]);
+		GUI.DrawTexture(new Rect(x - height * 0.5f, height * 0.13f, height * 0.44f, height * 0.38f), (Texture)Pictures["ActionBlack"]);
 		if( MaxShowPicStep > 0 )
 		{
 			// Advances the animation one frame every 0.2 s and wraps back to frame 1.
@@ -195,7 +193,7 @@ public class TrainingProcess : MonoBehaviour
 			key = "device"+ControlDevice1+"/Action"+GameStep+"-"+ShowPicStep;
 			if( Pictures.Contains( key ) )
 			{
-				GUI.DrawTexture(new Rect((float)x - (float)num * 0.5f, (float)num * 0.13f, (float)num * 0.44f, (float)num * 0.38f), (Texture)Pictures[key]);
+				GUI.DrawTexture(new Rect(x - height * 0.5f, height * 0.13f, height * 0.44f, height * 0.38f), (Texture)Pictures[key]);
 			}
 			else{
 				// First missing frame found: shrink the cycle to the frames that exist, so later
@@ -205,18 +203,18 @@ public class TrainingProcess : MonoBehaviour
 				key = "device"+ControlDevice1+"/Action"+GameStep+"-"+ShowPicStep;
 				if( Pictures.Contains( key ) )
 				{
-					GUI.DrawTexture(new Rect((float)x - (float)num * 0.5f, (float)num * 0.13f, (float)num * 0.44f, (float)num * 0.38f), (Texture)Pictures[key]);
+					GUI.DrawTexture(new Rect(x - height * 0.5f, height * 0.13f, height * 0.44f, height * 0.38f), (Texture)Pictures[key]);
 				}
 			}
 			}
-		GUI.DrawTexture(new Rect((float)0, (float)0, (float)x, (float)num * 0.09f), DiTiao);
+		GUI.DrawTexture(new Rect(0, 0, x, height * 0.09f), DiTiao);
 		if( GameStep == 0 )
 		{
-			DrawButton(0, (int)(x - num * 0.38f), (int)(num * 0.85f), (int)(num * 0.2f), (int)(num * 0.1f), ContinuePic, ContinuePic2);
+			DrawButton(0, (int)(x - height * 0.38f), (int)(height * 0.85f), (int)(height * 0.2f), (int)(height * 0.1f), ContinuePic, ContinuePic2);
 		}
 		else if( GameStep == 8 )
 		{
-			DrawButton(0, (int)(x - num * 0.38f), (int)(num * 0.85f), (int)(num * 0.2f), (int)(num * 0.1f), ContinuePic, ContinuePic2);
+			DrawButton(0, (int)(x - height * 0.38f), (int)(height * 0.85f), (int)(height * 0.2f), (int)(height * 0.1f), ContinuePic, ContinuePic2);
 		}
 		int i;
 		{ i = 0 ;
@@ -224,42 +222,41 @@ public class TrainingProcess : MonoBehaviour
 		// cell 3 spans 300..400.
 		for( ; i < 8 ; i++ )
 		if( i < GameStep )
-		GUI.DrawTexture(new Rect((float)(i * x / 8), (float)0, (float)(x / 8), (float)num * 0.05f), Green);
+		GUI.DrawTexture(new Rect(i * x / 8, 0, x / 8, height * 0.05f), Green);
 		else
-		GUI.DrawTexture(new Rect((float)(i * x / 8), (float)0, (float)(x / 8), (float)num * 0.05f), back2);
+		GUI.DrawTexture(new Rect(i * x / 8, 0, x / 8, height * 0.05f), back2);
 		}
 		{ i = 0 ;
 		// One red marker per success, each 0.098 of the height wide, so five markers fill the
 		// 0.49-height counter area.
 		for( ; i < OKCount ; i++ )
-		GUI.DrawTexture(new Rect((float)x - (float)num * 0.523f + (float)i * num * 0.098f, (float)num * 0.537f, (float)num * 0.098f, (float)num * 0.11f), Red);
+		GUI.DrawTexture(new Rect(x - height * 0.523f + (float)i * height * 0.098f, height * 0.537f, height * 0.098f, height * 0.11f), Red);
 		}
-		GUI.DrawTexture(new Rect((float)0, (float)num * 0.05f, (float)x, (float)num * 0.03f), Texttext);
+		GUI.DrawTexture(new Rect(0, height * 0.05f, x, height * 0.03f), Texttext);
 		if( GameStep == 0 || GameStep == 8 )
 		GlobalSetting.ShowMouse();
 		if( IsGamePause )
 		{
-			float num6 = x * 0.5f - (float)num * 0.6f / 2;
-			float num7 = num * 0.5f - (float)num * 0.4f / 2;
-			GUI.DrawTexture(new Rect(num6, num7, (float)num * 0.6f, (float)num * 0.4f), (Texture)PauseGround);
-			GUI.DrawTexture(new Rect(num6 + (float)num * 0.05f, num7 + (float)num * 0.05f, (float)num * 0.5f, (float)num * 0.1f), (Texture)PausePic);
-			DrawButton(0, (int)(num6 + (float)num * 0.05f), (int)(num7 + (float)num * 0.25f), (int)(num * 0.2f), (int)(num * 0.1f), ContinuePic, ContinuePic2);
-			DrawButton(1, (int)(num6 + (float)num * 0.35f), (int)(num7 + (float)num * 0.25f), (int)(num * 0.2f), (int)(num * 0.1f), QuitPic, QuitPic2);
+			float pauseLeft = x * 0.5f - height * 0.6f / 2;
+			float pauseTop = height * 0.5f - height * 0.4f / 2;
+			GUI.DrawTexture(new Rect(pauseLeft, pauseTop, height * 0.6f, height * 0.4f), PauseGround);
+			GUI.DrawTexture(new Rect(pauseLeft + height * 0.05f, pauseTop + height * 0.05f, height * 0.5f, height * 0.1f), PausePic);
+			DrawButton(0, (int)(pauseLeft + height * 0.05f), (int)(pauseTop + height * 0.25f), (int)(height * 0.2f), (int)(height * 0.1f), ContinuePic, ContinuePic2);
+			DrawButton(1, (int)(pauseLeft + height * 0.35f), (int)(pauseTop + height * 0.25f), (int)(height * 0.2f), (int)(height * 0.1f), QuitPic, QuitPic2);
 			GlobalSetting.ShowMouse();
 		}
 		// After the one-second window set in Update, the "Great" banner is no longer drawn.
 		if( Time.time > ShowGreatTime )
 		return;
-		float alpha = 0;
 		// Offset shrinks toward zero as time runs out: 0.1 s left gives 0.01, so the banner slides
 		// up to 0.1 of the height. The clamp keeps it within 0.1..0.2.
-		alpha = (float)(ShowGreatTime - Time.time) * 0.1f;
-		if( alpha < 0 )
-		alpha = 0;
-		if( alpha > 0.1f )
-		alpha = 0.1f;
+		float offset = (ShowGreatTime - Time.time) * 0.1f;
+		if( offset < 0 )
+		offset = 0;
+		if( offset > 0.1f )
+		offset = 0.1f;
 		if( Time.time < ShowGreatTime )
-		GUI.DrawTexture(new Rect((x - (float)num * 0.87f) / 2, (float)num * (0.1f + alpha), (float)num * 0.4f, (float)num * 0.1f), Great);
+		GUI.DrawTexture(new Rect((x - height * 0.87f) / 2, height * (0.1f + offset), height * 0.4f, height * 0.1f), Great);
 	}
 
 	public virtual void Update()
@@ -270,7 +267,7 @@ public class TrainingProcess : MonoBehaviour
 		bool flag = false;
 		bool flag2 = false;
 		string key = string.Empty;
-		string key2 = string.Empty;
+		string p1AttackName = string.Empty;
 		// Stats are refilled every frame so neither fighter can be worn down or knocked out during
 		// training.
 		this.p1.NowHP = this.p1.MaxHP;
@@ -288,13 +285,13 @@ public class TrainingProcess : MonoBehaviour
 		// Both fighters recoiling at once counts for nothing this frame.
 		if( this.p1.IsAttacked && this.p2.IsAttacked )
 		return;
-		// key2 is set only while p1's attack is in steps 2 or 3; otherwise punch lessons cannot
+		// p1AttackName is set only while p1's attack is in steps 2 or 3; otherwise punch lessons cannot
 		// score this frame.
 		if( !this.p1.IsAttacked && this.p1.NowActionType == 1 )
 		{
 			if( this.p1.NowActionStep == 2 || this.p1.NowActionStep == 3 )
 			{
-				key2 = this.p1.NowAction.AnimName;
+				p1AttackName = this.p1.NowAction.AnimName;
 				if( this.p1.AttackEnemyPart == 1 || this.p1.AttackEnemyPart == 2 )
 				this.p1.ParseAttack(0);
 			}
@@ -323,25 +320,25 @@ public class TrainingProcess : MonoBehaviour
 		// instead check a new p2 result, 3 and 2, against the AI attacks set in NextStep.
 		if( GameStep == 1 )
 		{
-			if( key2 == "LeftJab" || key2 == "RightJab" )
+			if( p1AttackName == "LeftJab" || p1AttackName == "RightJab" )
 			if( AttackResule1 == 1 || AttackResule1 == 2 )
 			IsOK = true;
 		}
 		else if( GameStep == 2 )
 		{
-			if( key2 == "LeftUppercut" || key2 == "RightUppercut" )
+			if( p1AttackName == "LeftUppercut" || p1AttackName == "RightUppercut" )
 			if( AttackResule1 == 1 || AttackResule1 == 2 )
 			IsOK = true;
 		}
 		else if( GameStep == 3 )
 		{
-			if( key2 == "LeftHook" || key2 == "RightHook" )
+			if( p1AttackName == "LeftHook" || p1AttackName == "RightHook" )
 			if( AttackResule1 == 1 || AttackResule1 == 2 )
 			IsOK = true;
 		}
 		else if( GameStep == 4 )
 		{
-			if( key2 == "LeftUppercut" || key2 == "LeftHook" || key2 == "LeftJab" )
+			if( p1AttackName == "LeftUppercut" || p1AttackName == "LeftHook" || p1AttackName == "LeftJab" )
 			if( AttackResule1 == 1 || AttackResule1 == 2 )
 			IsOK = true;
 		}
@@ -357,7 +354,7 @@ public class TrainingProcess : MonoBehaviour
 		}
 		else if( GameStep == 7 )
 		{
-			if( key2 == "UniqueSkill" )
+			if( p1AttackName == "UniqueSkill" )
 			if( AttackResule1 == 1 || AttackResule1 == 2 )
 			IsOK = true;
 		}
@@ -373,8 +370,7 @@ public class TrainingProcess : MonoBehaviour
 	}
 	public virtual void CheckFIFO()
 	{
-		bool IsOldPause = false;
-		IsOldPause = IsGamePause;
+		bool IsOldPause = IsGamePause;
 		KeyCode keyPress = GlobalSetting.GetKeyPress();
 		// Keyboard and queued device messages are both read every frame, so one press could act
 		// twice if it arrives both ways.
@@ -603,14 +599,14 @@ public class TrainingProcess : MonoBehaviour
 	/// </summary>
 	public virtual GameObject SetPlayerObject(string ObjName, string PrefrabName, GameObject TransObj, int ObjLayer)
 	{
-		GameObject obj = (GameObject)Instantiate((GameObject)Resources.Load(PrefrabName, typeof(GameObject)));
-		obj.name = ObjName;
-		obj.transform.rotation = TransObj.transform.rotation;
-		obj.transform.position = TransObj.transform.position;
+		GameObject player = (GameObject)Instantiate((GameObject)Resources.Load(PrefrabName, typeof(GameObject)));
+		player.name = ObjName;
+		player.transform.rotation = TransObj.transform.rotation;
+		player.transform.position = TransObj.transform.position;
 		// Keeps animation running when the model is off camera, such as the hidden layer-11 copy.
-		obj.animation.animateOnlyIfVisible = false;
-		SetLayer(obj, ObjLayer);
-		PlayerEvent[] events = obj.GetComponentsInChildren<PlayerEvent>();
+		player.animation.animateOnlyIfVisible = false;
+		SetLayer(player, ObjLayer);
+		PlayerEvent[] events = player.GetComponentsInChildren<PlayerEvent>();
 		for( int i= 0 ; i < events.Length ; i++ )
 		{
 			PlayerEvent o = events[i];
@@ -619,9 +615,9 @@ public class TrainingProcess : MonoBehaviour
 			o.Type = 3;
 			else if( o.gameObject.transform.parent.gameObject.name.IndexOf("R_") >= 0 )
 			o.Type = 4;
-			o.MyParent = obj;
+			o.MyParent = player;
 		}
-		return obj;
+		return player;
 	}
 
 	public virtual void SetLayer(GameObject obj, int ObjLayer)
@@ -647,18 +643,18 @@ public class TrainingProcess : MonoBehaviour
 
 	public virtual bool DrawButton(int index, int left, int top, int width, int height, Texture2D btnPic1, Texture2D btnPic2)
 	{
-		int num = (int)Input.mousePosition.x;
-		int num2 = Screen.height - (int)Input.mousePosition.y;
+		int mouseX = (int)Input.mousePosition.x;
+		int mouseY = Screen.height - (int)Input.mousePosition.y;
 		bool result = false;
 		Texture2D texture = null;
 		// Blinks the selected button: the first half of each second shows the highlighted picture.
 		// Hovering the mouse also highlights a button and makes it the selected one.
-		int num3 = (int)(Time.realtimeSinceStartup * 10 % 10);
-		if( num3 < 5 && index == ButtonIndex )
-		num3 = 0;
+		int blink = (int)(Time.realtimeSinceStartup * 10 % 10);
+		if( blink < 5 && index == ButtonIndex )
+		blink = 0;
 		else
-		num3 = 1;
-		if( num >= left && num2 >= top && num <= left + width && num2 <= top + height || num3 == 0 )
+		blink = 1;
+		if( mouseX >= left && mouseY >= top && mouseX <= left + width && mouseY <= top + height || blink == 0 )
 		{
 			ButtonIndex = index;
 			texture = btnPic2;
@@ -667,7 +663,7 @@ public class TrainingProcess : MonoBehaviour
 		{
 			texture = btnPic1;
 		}
-		result = GUI.Button(new Rect(left, top, (int)width, (int)height), texture, ButtonStyle);
+		result = GUI.Button(new Rect(left, top, width, height), texture, ButtonStyle);
 		if( result )
 		{
 			ButtonIndex = index;
@@ -724,10 +720,10 @@ public class TrainingProcess : MonoBehaviour
 		}
 	}
 
-	public virtual void MoveMenu(int cur)
+	public virtual void MoveMenu(int delta)
 	{
 		SoundProcess.SoundPlay(7, "MenuMove");
-		ButtonIndex += cur;
+		ButtonIndex += delta;
 		if( ButtonIndex < 0 )
 			ButtonIndex = MaxButtonIndex;
 		if( ButtonIndex > MaxButtonIndex )
