@@ -9,7 +9,7 @@ public class SettingProcess : MonoBehaviour
 	GameObject objMusicThumb=null;
 	GameObject objResolutionThumb=null;
 	
-	Transform chicken;
+	Transform draggedThumb;
     Vector3 offSet;
 
 	bool bIsSettingSound = false;
@@ -88,14 +88,14 @@ public class SettingProcess : MonoBehaviour
 		GlobalSetting.ShowMouse();
 
 		//Move Frame Process
-		string vKey = "m"+MenuRow+","+MenuColumn;
+		string vKeyStr = "m"+MenuRow+","+MenuColumn;
 		int vCircuit ;
 		// Hundredths within the current second since the last move: under 50 shows frame 10 and
 		// otherwise frame 11, so the highlight blinks. Once IsHilight is cleared, frame 11 stays.
 		vCircuit = (int)((Time.time-MoveTime+0.0)*100%100	);
 		if(vCircuit<50 && IsHilight) vCircuit = 10;
 		else vCircuit = 11;
-		if(Menus.Contains(vKey)) SetMenuAction ((GameObject)Menus[vKey],vCircuit);
+		if(Menus.Contains(vKeyStr)) SetMenuAction ((GameObject)Menus[vKeyStr],vCircuit);
 					 
 	}
 
@@ -118,7 +118,7 @@ public class SettingProcess : MonoBehaviour
         // Enter or a mouse release triggers action 2 on the highlighted item, then the input queue
         // is emptied so the same press is not handled twice. A release that ends a drag is left to
         // the drag below, and on Android the tap itself acts (CheckPadInput).
-        if (vKey == KeyCode.Return || (Input.GetMouseButtonUp(0) && !chicken && !MainProcess.IsAndroid) ) //Up
+        if (vKey == KeyCode.Return || (Input.GetMouseButtonUp(0) && !draggedThumb && !MainProcess.IsAndroid) ) //Up
         {
 			string vKeyStr = "m"+MenuRow+","+MenuColumn;
 			if( Menus.Contains(vKeyStr) ) SetMenuAction( (GameObject)Menus[vKeyStr]  ,2);
@@ -165,28 +165,28 @@ public class SettingProcess : MonoBehaviour
 	 
 		vRay = camera.ScreenPointToRay ( Input.mousePosition );
 		
-		//DemoUI chicken Moving
-        if (chicken)
+		//DemoUI draggedThumb Moving
+        if (draggedThumb)
         {
             // The dragged thumb follows the mouse ray, keeping the grab offset, and is clamped to
             // the track.
-            chicken.position = new Vector3(vRay.origin.x + offSet.x, chicken.position.y, vRay.origin.z + offSet.z);
-			if( chicken.position.x < fMinX )
+            draggedThumb.position = new Vector3(vRay.origin.x + offSet.x, draggedThumb.position.y, vRay.origin.z + offSet.z);
+			if( draggedThumb.position.x < fMinX )
 			{
-				chicken.position=new Vector3(fMinX,chicken.position.y, chicken.position.z );
+				draggedThumb.position=new Vector3(fMinX,draggedThumb.position.y, draggedThumb.position.z );
 			}
-			else if( chicken.position.x > fMaxX )
+			else if( draggedThumb.position.x > fMaxX )
 			{
-				chicken.position=new Vector3(fMaxX,chicken.position.y, chicken.position.z );
+				draggedThumb.position=new Vector3(fMaxX,draggedThumb.position.y, draggedThumb.position.z );
 			}
 			
 			// Track position to 0..1, e.g. at fMaxX: 3.16 * 0.0316 * 10 ≈ 1.0.
-			fVolPercent = (chicken.position.x-fMinX)*fVolUnit*10;
+			fVolPercent = (draggedThumb.position.x-fMinX)*fVolUnit*10;
 
 		}
 		
 
-		//DemoUI chicken Drag
+		//DemoUI draggedThumb Drag
 		if( Input.GetMouseButtonDown(0) )
 		{
 			RaycastHit vHit = new RaycastHit();
@@ -198,48 +198,48 @@ public class SettingProcess : MonoBehaviour
 
 			if (Physics.Raycast (vRay, out vHit, Mathf.Infinity))
 			{
-				chicken = vHit.transform;
+				draggedThumb = vHit.transform;
 
-				Debug.Log("hitObj name:"+chicken.name);
+				Debug.Log("hitObj name:"+draggedThumb.name);
 				
-				if( chicken.name == "SettingSoundVol" ) bIsSettingSound = true;
-				else if( chicken.name == "SettingMusicVol" ) bIsSettingMusic = true;
-				else if( chicken.name == "SettingResolutionVol" ) bIsSettingResolution = true;
-				else { chicken = null; return; }
+				if( draggedThumb.name == "SettingSoundVol" ) bIsSettingSound = true;
+				else if( draggedThumb.name == "SettingMusicVol" ) bIsSettingMusic = true;
+				else if( draggedThumb.name == "SettingResolutionVol" ) bIsSettingResolution = true;
+				else { draggedThumb = null; return; }
 				
-				offSet = chicken.position - vRay.origin;
+				offSet = draggedThumb.position - vRay.origin;
 				// The thumb's own value until the mouse moves it.
-				fVolPercent = (chicken.position.x-fMinX)*fVolUnit*10;
+				fVolPercent = (draggedThumb.position.x-fMinX)*fVolUnit*10;
 				Debug.Log("offSet:"+offSet);
 				
 				// Made kinematic while dragged so physics does not move it, and restored on
 				// release.
-				if(chicken.rigidbody)chicken.rigidbody.isKinematic = true;
+				if(draggedThumb.rigidbody)draggedThumb.rigidbody.isKinematic = true;
 			}
 
 
 		}
 		else if( Input.GetMouseButtonUp(0) )
 		{
-			if(chicken)
+			if(draggedThumb)
 			{
-				if(chicken.rigidbody)chicken.rigidbody.isKinematic = false;
+				if(draggedThumb.rigidbody)draggedThumb.rigidbody.isKinematic = false;
 				
 				//Resolution Process
 
 				if(bIsSettingResolution)
 				{
-					// The resolution thumb snaps to the nearest of three stops. fV runs 0..2, with
+					// The resolution thumb snaps to the nearest of three stops. fLevelPos runs 0..2, with
 					// below 0.5 giving level 0 and above 1.5 giving level 2.
-					float fV = (fVolPercent+0.01f)*2.0f;
+					float fLevelPos = (fVolPercent+0.01f)*2.0f;
 
 	
 					int L3 = 1;
-					if( fV < 0.5f )			L3 = 0;
-					else if( fV > 1.5f ) L3 = 2;
+					if( fLevelPos < 0.5f )			L3 = 0;
+					else if( fLevelPos > 1.5f ) L3 = 2;
 					
 					float vNewX = fMinX + (L3*fVolUnit*50f);
-					chicken.position = new Vector3( vNewX, chicken.position.y, chicken.position.z );
+					draggedThumb.position = new Vector3( vNewX, draggedThumb.position.y, draggedThumb.position.z );
 
 					// The screen mode is reapplied only when the level actually changes.
 					if(GlobalSetting.ResolutionLevel != L3)
@@ -254,11 +254,11 @@ public class SettingProcess : MonoBehaviour
 			bIsSettingSound = false;
 			bIsSettingMusic = false;
 			bIsSettingResolution = false;
-			chicken = null;		
+			draggedThumb = null;		
 		}
 		
 		//DemoUI MovingObject
-		if(chicken)
+		if(draggedThumb)
 		{
 			// Volume is pushed every frame while dragging, but only when it differs from the
 			// stored value.
@@ -418,12 +418,10 @@ public class SettingProcess : MonoBehaviour
 
 	public void CheckPadInput()
 	{
-		GameObject vObj=null;
+		GameObject vCameraObj = GameObject.Find("Camera");
+		if(!vCameraObj) return;
 		
-		vObj = GameObject.Find("Camera");
-		if(!vObj) return;
-		
-		Ray vRay = vObj.camera.ScreenPointToRay( Input.mousePosition ) ;
+		Ray vRay = vCameraObj.camera.ScreenPointToRay( Input.mousePosition ) ;
 		
 		if( Input.GetMouseButtonDown(0) )
 		{
@@ -456,10 +454,10 @@ public class SettingProcess : MonoBehaviour
 		if(vMode) vMode.SetMenuAction(ActionType);
 		
 		
-		MenuChooseLevel vLevel = (MenuChooseLevel)hitObj.GetComponent( typeof(MenuChooseLevel) );
-		if(vLevel) vLevel.SetMenuAction(ActionType);
+		MenuChooseLevel L3 = (MenuChooseLevel)hitObj.GetComponent( typeof(MenuChooseLevel) );
+		if(L3) L3.SetMenuAction(ActionType);
 		
-		if(vLevel && ActionType==2) IsHilight = false;
+		if(L3 && ActionType==2) IsHilight = false;
 
 	}
     
