@@ -96,9 +96,9 @@ public class SoundProcess : MonoBehaviour
     
 	public virtual void Start()
 	{
-		foreach (AudioSource info in Audios)
+		foreach (AudioSource vAudio in Audios)
 		{
-			info.Stop();
+			vAudio.Stop();
 		}
 
 		MusicPlay( Application.loadedLevelName );
@@ -179,13 +179,13 @@ public class SoundProcess : MonoBehaviour
 			SoundIDQueue.Clear();
 			SoundNameQueue.Clear();
 			
-			string [] arrayString = vSoundName.Split( ","[0] ); 
-			vSoundName = arrayString[0];
+			string [] vSoundNames = vSoundName.Split( ","[0] ); 
+			vSoundName = vSoundNames[0];
 			
-			for( var i = 1; i < arrayString.Length; i++)
+			for( var i = 1; i < vSoundNames.Length; i++)
 			{
 				SoundIDQueue.Push(SID);
-				SoundNameQueue.Push(arrayString[i]);
+				SoundNameQueue.Push(vSoundNames[i]);
 			}
 		}
 		
@@ -240,9 +240,9 @@ public class SoundProcess : MonoBehaviour
 	
 	public static void  SoundStopAll ()
 	{
-		foreach (AudioSource info in Audios)
+		foreach (AudioSource vAudio in Audios)
 		{
-			info.Stop();
+			vAudio.Stop();
 		}
 		
 	}
