@@ -15,18 +15,18 @@ public class Loading : MonoBehaviour
             // Keeps the overlay alive across the scene load so it can cover the switch and fade
             // out afterwards.
             UnityEngine.Object.DontDestroyOnLoad(loadingObject);
-            Loading component = (Loading) loadingObject.GetComponent(typeof(Loading));
-            component.DoOpenLoading();
+            Loading loading = (Loading) loadingObject.GetComponent(typeof(Loading));
+            loading.DoOpenLoading();
         }
     }
 
     public static void CloseLoading()
     {
         GameObject loadingObject = GameObject.Find("Loading");
-        if ((bool)loadingObject)
+        if (loadingObject)
         {
-            Loading component = (Loading) loadingObject.GetComponent(typeof(Loading));
-            component.DoCloseLoading();
+            Loading loading = (Loading) loadingObject.GetComponent(typeof(Loading));
+            loading.DoCloseLoading();
         }
     }
 
