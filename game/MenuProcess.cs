@@ -133,25 +133,25 @@ public class MenuProcess : MonoBehaviour{
 	{
 		MainProcess.Game1P = index;
 		CharacterData Data = (CharacterData)GlobalSetting.Characters[MainProcess.Game1P];
-		var i2P = index;
+		var characterIndex = index;
 		foreach (var menu in Choose1Ps){
-			i2P = i2P-1;
-			if (i2P < 0) i2P = 2;
+			characterIndex = characterIndex-1;
+			if (characterIndex < 0) characterIndex = 2;
 			if (menu == Choose1Ps [0]) {
-				CharacterData MyData = (CharacterData)GlobalSetting.Characters[i2P+1];
+				CharacterData MyData = (CharacterData)GlobalSetting.Characters[characterIndex+1];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 				Pic1P.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 				Name1P.GetComponent<Renderer>().materials[0].mainTexture = GlobalSetting.GetTextPic(MyData.Name);
-				P1ATT.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.ATTLevel-1];
-				P1DEF.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.DEFLevel-1];
-				P1SPD.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.SPDLevel-1];
+				P1ATT.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.ATTLevel-1];
+				P1DEF.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.DEFLevel-1];
+				P1SPD.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.SPDLevel-1];
 
 			} else if (MainProcess.ProductVersion == 0) {
 				CharacterData MyData = (CharacterData)GlobalSetting.Characters[0];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 			}
 			else {
-				CharacterData MyData = (CharacterData)GlobalSetting.Characters[i2P+1];
+				CharacterData MyData = (CharacterData)GlobalSetting.Characters[characterIndex+1];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 			}
 
@@ -166,25 +166,25 @@ public class MenuProcess : MonoBehaviour{
 	{
 		MainProcess.Game2P = index;
 		CharacterData Data = (CharacterData)GlobalSetting.Characters[MainProcess.Game2P];
-		var i2P = index;
+		var characterIndex = index;
 		foreach (var menu in Choose2Ps){
-			i2P = i2P-1;
-			if (i2P < 0) i2P = 2;
+			characterIndex = characterIndex-1;
+			if (characterIndex < 0) characterIndex = 2;
 			if (menu == Choose2Ps [0]) {
-				CharacterData MyData = (CharacterData)GlobalSetting.Characters[i2P+1];
+				CharacterData MyData = (CharacterData)GlobalSetting.Characters[characterIndex+1];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture2;
 				Pic2P.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture2;
 				Name2P.GetComponent<Renderer>().materials[0].mainTexture = GlobalSetting.GetTextPic(MyData.Name);
-				P2ATT.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.ATTLevel-1];
-				P2DEF.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.DEFLevel-1];
-				P2SPD.GetComponent<Renderer>().material.mainTexture = (Texture)StarPics[MyData.SPDLevel-1];
+				P2ATT.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.ATTLevel-1];
+				P2DEF.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.DEFLevel-1];
+				P2SPD.GetComponent<Renderer>().material.mainTexture = StarPics[MyData.SPDLevel-1];
 
 			} else if (MainProcess.ProductVersion == 0) {
 				CharacterData MyData = (CharacterData)GlobalSetting.Characters[0];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 			}
 			else {
-				CharacterData MyData = (CharacterData)GlobalSetting.Characters[i2P+1];
+				CharacterData MyData = (CharacterData)GlobalSetting.Characters[characterIndex+1];
 				menu.GetComponent<Renderer>().materials[0].mainTexture = MyData.Picture;
 			}
 		}
@@ -216,8 +216,7 @@ public class MenuProcess : MonoBehaviour{
 	public virtual void  ChooseLevel(int index){
 		MainProcess.GameLevel = index;
 		for (var i = 0; i < ChooseLevels.Length; i++) {
-			var select = ChooseLevels[i];
-			select.SetSelected(MainProcess.GameLevel == i);
+			ChooseLevels[i].SetSelected(MainProcess.GameLevel == i);
 		}
 	}
 	
@@ -313,7 +312,7 @@ public class MenuProcess : MonoBehaviour{
 	/// blink in its off half.
 	/// </summary>
 	public virtual void  MoveMenu (int row , int column){
-		MoveTime = Time.time-((float)0.5);
+		MoveTime = Time.time-0.5f;
 		if (OldHilightMenu) SetMenuAction(OldHilightMenu,0);
             string location = string.Empty;
             // On the arrow rows, Left or Right fires that arrow at once (actions 1 then 2) without
@@ -324,10 +323,10 @@ public class MenuProcess : MonoBehaviour{
                 else location = "m" + MenuRow + "," + 1;
                 if (Menus.Contains(location))
                 {
-                    GameObject obj = (GameObject)Menus[location];
-                    OldHilightMenu = obj;
-                    SetMenuAction(obj, 1);
-                    SetMenuAction(obj, 2);
+                    GameObject item = (GameObject)Menus[location];
+                    OldHilightMenu = item;
+                    SetMenuAction(item, 1);
+                    SetMenuAction(item, 2);
                 }
                 location = "m" + MenuRow + "," + MenuColumn;
                 if (Menus.Contains(location)) SetMenuAction((GameObject)Menus[location],1);
@@ -369,16 +368,16 @@ public class MenuProcess : MonoBehaviour{
                 location = "m" + MenuRow + "," + MenuColumn;
                 if (Menus.Contains(location))
                 {
-                    GameObject obj = (GameObject)Menus[location];
+                    GameObject item = (GameObject)Menus[location];
 
                     // Only opaque items take the highlight. Others are stepped past by recursing
                     // in the same direction, which never ends if no item in that direction is
                     // opaque.
-                    if (obj.GetComponent<Renderer>().material.color.a == 1)
+                    if (item.GetComponent<Renderer>().material.color.a == 1)
                     {
                         if (OldHilightMenu) SetMenuAction(OldHilightMenu, 0);
-                        OldHilightMenu = obj;
-                        SetMenuAction(obj, 1); ;
+                        OldHilightMenu = item;
+                        SetMenuAction(item, 1); ;
                     }
                     else MoveMenu(row, column);
                 }
@@ -395,8 +394,7 @@ public class MenuProcess : MonoBehaviour{
 				if (!Menus.Contains(key)){
 					break;
 				}
-				GameObject check = (GameObject)Menus[key];
-				if (check.name == obj.name) {
+				if (((GameObject)Menus[key]).name == obj.name) {
 					if (MenuRow != i) MoveMenu(i - MenuRow, 0);
 					if (MenuColumn != j) MoveMenu(0, j - MenuColumn);
 					return;
@@ -413,7 +411,7 @@ public class MenuProcess : MonoBehaviour{
 		if (Input.GetMouseButtonDown(0)) {
 			// Taps closer than 0.2 seconds apart are dropped.
 			if (Time.time < ClickTime) return;
-			ClickTime = Time.time + (float)0.2;
+			ClickTime = Time.time + 0.2f;
 			RaycastHit hit = new RaycastHit();
 			if (Physics.Raycast(ray, out hit, float.PositiveInfinity)) {
 				var hitObj = hit.transform.gameObject;
