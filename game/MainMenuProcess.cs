@@ -279,12 +279,12 @@ public class MainMenuProcess : MonoBehaviour
 
     public virtual void SetMenuAction(GameObject hitObj, int ActionType)
     {
-        MenuChooseMode setMenuAction = (MenuChooseMode) hitObj.GetComponent(typeof(MenuChooseMode));
+        MenuChooseMode menuMode = (MenuChooseMode) hitObj.GetComponent(typeof(MenuChooseMode));
         // Activation stops the blink for the rest of this scene.
-        if (setMenuAction && (ActionType == 2))
+        if (menuMode && (ActionType == 2))
             IsHilight = false;
-        if (setMenuAction)
-            setMenuAction.SetMenuAction(ActionType);
+        if (menuMode)
+            menuMode.SetMenuAction(ActionType);
     }
 
     public virtual void Main()
