@@ -151,20 +151,20 @@ public virtual void OnApplicationQuit (){
 
 /// <summary>
 /// Builds the arena, both fighters and the cameras, then starts the match. GamePlace must be 0, 1
-/// or 2, or g1 stays null and the naming line throws.
+/// or 2, or place stays null and the naming line throws.
 /// </summary>
 public virtual void Start () {
     // 全域設定初始化，讀取外部檔,
 	GlobalSetting.Init();
 
     // 設定場地
-	GameObject g1=null;
+	GameObject place=null;
 	// 0:擂台
-	if(GamePlace==0) g1=Instantiate((GameObject)Resources.Load("Place/MatchPlace", typeof(GameObject))) as GameObject;
-    else if(GamePlace==1) g1=Instantiate((GameObject)Resources.Load("_FullVersion/Place/OutDoor", typeof(GameObject))) as GameObject;
-    else if(GamePlace==2) g1=Instantiate((GameObject)Resources.Load("_FullVersion/Place/DiXiaQuanJi", typeof(GameObject))) as GameObject;
+	if(GamePlace==0) place=Instantiate((GameObject)Resources.Load("Place/MatchPlace", typeof(GameObject))) as GameObject;
+    else if(GamePlace==1) place=Instantiate((GameObject)Resources.Load("_FullVersion/Place/OutDoor", typeof(GameObject))) as GameObject;
+    else if(GamePlace==2) place=Instantiate((GameObject)Resources.Load("_FullVersion/Place/DiXiaQuanJi", typeof(GameObject))) as GameObject;
 
-	g1.name="GamePlace";
+	place.name="GamePlace";
 
 //--------------- 設定場地的霧與環境光
 	if(IsAndroid)
@@ -246,26 +246,26 @@ public virtual void Start () {
 
 
 //--------------- 特效與紅色畫面物件
-	GameObject g6 = GameObject.Find("HanDi");
-	GameObject g7 = GameObject.Find("xue");
-	GameObject g8 = GameObject.Find("Dizziness1");
-	GameObject g9 = GameObject.Find("Dizziness2");
-	GameObject g10 = GameObject.Find("RedScreen1");
-	GameObject g11 = GameObject.Find("RedScreen2");
+	GameObject handi = GameObject.Find("HanDi");
+	GameObject xue = GameObject.Find("xue");
+	GameObject dizziness1 = GameObject.Find("Dizziness1");
+	GameObject dizziness2 = GameObject.Find("Dizziness2");
+	GameObject redScreen1 = GameObject.Find("RedScreen1");
+	GameObject redScreen2 = GameObject.Find("RedScreen2");
 	// The red-screen overlays start hidden.
-	g10.guiTexture.enabled=false;
-	g11.guiTexture.enabled=false;
+	redScreen1.guiTexture.enabled=false;
+	redScreen2.guiTexture.enabled=false;
 
 //--------------- 設定玩家初始訊息, 讀取外部設定檔
-	GameObject g2 = GameObject.Find("Player1");
-	GameObject g3 = GameObject.Find("Player2");
-	GameObject g4=null;
-	GameObject g5=null;
+	GameObject player1Marker = GameObject.Find("Player1");
+	GameObject player2Marker = GameObject.Find("Player2");
+	GameObject player1Alpha=null;
+	GameObject player2Alpha=null;
 
     // 關閉起始未選擇角色時,站在地上的顯示模型
-    foreach(Renderer r1 in g2.GetComponentsInChildren(typeof(Renderer)))
+    foreach(Renderer r1 in player1Marker.GetComponentsInChildren(typeof(Renderer)))
         r1.enabled=false;
-    foreach(Renderer r1 in g3.GetComponentsInChildren(typeof(Renderer)))
+    foreach(Renderer r1 in player2Marker.GetComponentsInChildren(typeof(Renderer)))
         r1.enabled=false;
 
 	CharacterData c1=GlobalSetting.Characters[Game1P] as CharacterData;
@@ -273,11 +273,11 @@ public virtual void Start () {
 
     
 	// Layers 9 to 12 keep each fighter and its alpha copy separate.
-	player1=SetPlayerObject("P1",c1.PrefabName, g2, 9);
-	player2=SetPlayerObject("P2",c2.PrefabName, g3, 10);
+	player1=SetPlayerObject("P1",c1.PrefabName, player1Marker, 9);
+	player2=SetPlayerObject("P2",c2.PrefabName, player2Marker, 10);
     
-	g4=SetPlayerObject("P1Alpha",c1.AlphaPrefabName, g2, 11);
-	g5=SetPlayerObject("P2Alpha",c2.AlphaPrefabName2, g3, 12);
+	player1Alpha=SetPlayerObject("P1Alpha",c1.AlphaPrefabName, player1Marker, 11);
+	player2Alpha=SetPlayerObject("P2Alpha",c2.AlphaPrefabName2, player2Marker, 12);
     
 
     if(player1) p1 = player1.GetComponent(typeof(PlayerData)) as PlayerData;
@@ -293,28 +293,28 @@ public virtual void Start () {
 		p2.AIMode=2;
 		p2.AILevel=GameLevel;
 
-		g10.guiTexture.enabled=false;
-		g11.guiTexture.enabled=false;
-		Rect inset1=g10.guiTexture.pixelInset;
+		redScreen1.guiTexture.enabled=false;
+		redScreen2.guiTexture.enabled=false;
+		Rect inset1=redScreen1.guiTexture.pixelInset;
 		inset1.x=-Screen.width/2;
 		inset1.y=-Screen.height/2;
         inset1.width=Screen.width;
         inset1.height=Screen.height;
-		g10.guiTexture.pixelInset=inset1;
+		redScreen1.guiTexture.pixelInset=inset1;
 	} else {
-		Rect inset1=g10.guiTexture.pixelInset;
+		Rect inset1=redScreen1.guiTexture.pixelInset;
 		inset1.x=-Screen.width/4;
 		inset1.y=-Screen.height/2;
         inset1.width=Screen.width/2;
         inset1.height=Screen.height;
-		g10.guiTexture.pixelInset=inset1;
+		redScreen1.guiTexture.pixelInset=inset1;
 
-		Rect inset2=g11.guiTexture.pixelInset;
+		Rect inset2=redScreen2.guiTexture.pixelInset;
 		inset2.x=-Screen.width/4;
 		inset2.y=-Screen.height/2;
         inset2.width=Screen.width/2;
         inset2.height=Screen.height;
-		g11.guiTexture.pixelInset=inset2;
+		redScreen2.guiTexture.pixelInset=inset2;
 
 		cam1.camera.rect=new Rect(0, 0, 0.5f, 1);
 		cam2.camera.rect=new Rect(0.5f, 0, 0.5f, 1);
@@ -327,20 +327,20 @@ public virtual void Start () {
 
 	if(p1) {
 		p1.Character=GlobalSetting.Characters[Game1P] as CharacterData;
-		p1.Dizziness=g8;
-		p1.RedScreen=g10;
-        p1.handi=g6.particleEmitter;
-        p1.xue=g7.particleEmitter;
-		p1.Init(1,g4,player2,cam1.camera);
+		p1.Dizziness=dizziness1;
+		p1.RedScreen=redScreen1;
+        p1.handi=handi.particleEmitter;
+        p1.xue=xue.particleEmitter;
+		p1.Init(1,player1Alpha,player2,cam1.camera);
 	}
 
 	if(p2) {
 		p2.Character=GlobalSetting.Characters[Game2P] as CharacterData;
-		p2.Dizziness=g9;
-		p2.RedScreen=g11;
-        p2.handi=g6.particleEmitter;
-        p2.xue=g7.particleEmitter;
-		p2.Init(2,g5,player1,cam2.camera);
+		p2.Dizziness=dizziness2;
+		p2.RedScreen=redScreen2;
+        p2.handi=handi.particleEmitter;
+        p2.xue=xue.particleEmitter;
+		p2.Init(2,player2Alpha,player1,cam2.camera);
 	}
 
 	StartGame();
@@ -370,36 +370,35 @@ public virtual void OnGUI(){
 //--------------- 其他 GUI 物件的共用 X,Y 位置
     float aa=20;
     float bb=10;
-    float cc=0;
-    // cc is the pop-in scale for countdown and banner text, clamped to 0..20. It is 20 just after
+    // popScale is the pop-in scale for countdown and banner text, clamped to 0..20. It is 20 just after
     // a one-second tick and falls to 0 as NextOneSecTime nears. For example, 0.4 s before the tick
-    // gives 8. Steps 5, 7 and 10 use 20-cc so their banners grow instead of shrink.
-    cc=(NextOneSecTime-Time.time)*20;
-    if(cc<0) cc=0;
-    if(cc>20) cc=20;
+    // gives 8. Steps 5, 7 and 10 use 20-popScale so their banners grow instead of shrink.
+    float popScale=(NextOneSecTime-Time.time)*20;
+    if(popScale<0) popScale=0;
+    if(popScale>20) popScale=20;
 
 //--------------- 雙方觸發被動的顯示畫面
-    Texture2D aa2;
+    Texture2D shakePic;
 	if(GameStep==3 || GameStep==6) {
 		if(p1.NowStatusType>=5 || p2.NowStatusType>=5) {
-            aa2=null;
+            shakePic=null;
             if(p1.NowStatusType>=5) {
                 // 取得對應Device的震動按鈕樣子
-                aa2=GetActionPicture(1,"shake-");
+                shakePic=GetActionPicture(1,"shake-");
                 // 顯示圖片，另外檢查是對戰或對CPU，設定對應位置
                 if(GameMode==1) {
-                    GUI.DrawTexture(new Rect(w1*100-acL*40,h1*100-acL*35,acL*40,acL*35),aa2);
+                    GUI.DrawTexture(new Rect(w1*100-acL*40,h1*100-acL*35,acL*40,acL*35),shakePic);
                     GUI.DrawTexture(new Rect(w1*100-acL*34-h1*ChangePicStep*0.2f,h1*93,h1*16+h1*ChangePicStep*0.4f,h1*5+h1*ChangePicStep*0.05f),Pictures["shakeit"] as Texture);
                 }
                 else if (GameMode==2) {
-                    GUI.DrawTexture(new Rect(w1*50-acL*40,h1*100-acL*35,acL*40,acL*35),aa2);
+                    GUI.DrawTexture(new Rect(w1*50-acL*40,h1*100-acL*35,acL*40,acL*35),shakePic);
                     GUI.DrawTexture(new Rect(w1*50-acL*34-h1*ChangePicStep*0.2f,h1*93,h1*16+h1*ChangePicStep*0.4f,h1*5+h1*ChangePicStep*0.05f),Pictures["shakeit"] as Texture);
                 }
             }
             if(p2.NowStatusType>=5) {
-                aa2=GetActionPicture(2,"shake-");
+                shakePic=GetActionPicture(2,"shake-");
     			if(GameMode==2) {
-                    GUI.DrawTexture(new Rect(w1*100-acL*40,h1*100-acL*35,acL*40,acL*35),aa2);
+                    GUI.DrawTexture(new Rect(w1*100-acL*40,h1*100-acL*35,acL*40,acL*35),shakePic);
                     GUI.DrawTexture(new Rect(w1*100-acL*34-h1*ChangePicStep*0.2f,h1*93,h1*16+h1*ChangePicStep*0.4f,h1*5+h1*ChangePicStep*0.05f),Pictures["shakeit"] as Texture);
                 }
             }
@@ -435,13 +434,13 @@ public virtual void OnGUI(){
         }
 
         if(GameWaitTime==0)
-            GUI.DrawTexture(new Rect(w1*10-w1*cc,h1*45-h1*cc,w1*80+w1*cc*2,h1*20+h1*cc*2),GetText("Fight"));
+            GUI.DrawTexture(new Rect(w1*10-w1*popScale,h1*45-h1*popScale,w1*80+w1*popScale*2,h1*20+h1*popScale*2),GetText("Fight"));
         else if(GameWaitTime>0)
-            GUI.DrawTexture(new Rect(w1*42-w1*cc,h1*45-h1*cc,w1*16+w1*cc*2,h1*20+h1*cc*2),GetText(GameWaitTime));
+            GUI.DrawTexture(new Rect(w1*42-w1*popScale,h1*45-h1*popScale,w1*16+w1*popScale*2,h1*20+h1*popScale*2),GetText(GameWaitTime));
     }
     else if(GameStep==5) {
-        cc=20-cc;
-        GUI.DrawTexture(new Rect(w1*30-w1*cc,h1*50-h1*cc,w1*40+w1*cc*2,h1*1+h1*cc),GetText("Time's Up"));
+        popScale=20-popScale;
+        GUI.DrawTexture(new Rect(w1*30-w1*popScale,h1*50-h1*popScale,w1*40+w1*popScale*2,h1*1+h1*popScale),GetText("Time's Up"));
     }
 
     else if(GameStep==6) {
@@ -451,19 +450,19 @@ public virtual void OnGUI(){
             if(p1.NowHP==0 && p2.NowHP==0) aa=w1*42;
             else if(p1.NowHP==0) aa=w1*12;
             else if(p2.NowHP==0) aa=w1*72;
-            GUI.DrawTexture(new Rect(aa-w1*cc,h1*35-h1*cc,w1*16+w1*cc*2,h1*20+h1*cc*2),GetText(GameWaitTime));
+            GUI.DrawTexture(new Rect(aa-w1*popScale,h1*35-h1*popScale,w1*16+w1*popScale*2,h1*20+h1*popScale*2),GetText(GameWaitTime));
         }
     }
 
     else if(GameStep==7) {
-        cc=20-cc;
-        GUI.DrawTexture(new Rect(w1*0-w1*cc,h1*45-h1*cc,w1*100+w1*cc*2,h1*20+h1*cc*2),GetText("KO"));
+        popScale=20-popScale;
+        GUI.DrawTexture(new Rect(w1*0-w1*popScale,h1*45-h1*popScale,w1*100+w1*popScale*2,h1*20+h1*popScale*2),GetText("KO"));
     }
 
     else if(GameStep==10) {
-        cc=20-cc;
-        GUI.DrawTexture(new Rect(w1*30-w1*cc,h1*42-h1*cc,w1*40+w1*cc*2,h1*1+h1*cc),GetText(GameResultString));
-        GUI.DrawTexture(new Rect(w1*30-w1*cc,h1*65+h1*cc*0.5f,w1*40+w1*cc*2,h1*1+h1*cc),GetText("Game Over"));
+        popScale=20-popScale;
+        GUI.DrawTexture(new Rect(w1*30-w1*popScale,h1*42-h1*popScale,w1*40+w1*popScale*2,h1*1+h1*popScale),GetText(GameResultString));
+        GUI.DrawTexture(new Rect(w1*30-w1*popScale,h1*65+h1*popScale*0.5f,w1*40+w1*popScale*2,h1*1+h1*popScale),GetText("Game Over"));
     }
 
 
@@ -476,50 +475,50 @@ public virtual void OnGUI(){
 	GUI.DrawTexture(new Rect(w1*46,0,w1*8,w1*8),Pictures["TimePic"] as Texture);
 	// Splits the round clock into minutes and two seconds digits. For example, GameTime 90 draws
 	// 1, a colon, 3 and 0.
-	int vv3=GameTime%60/10;
-	int vv4=GameTime%10;
+	int secondsTens=GameTime%60/10;
+	int secondsOnes=GameTime%10;
 
-	GUI.DrawTexture(new Rect(w1*50-w1*3.5f,w1*4,w1*3,w1*3),GetText((int)(GameTime/60)));
+	GUI.DrawTexture(new Rect(w1*50-w1*3.5f,w1*4,w1*3,w1*3),GetText(GameTime/60));
 	GUI.DrawTexture(new Rect(w1*50-w1*2.2f,w1*4,w1*3,w1*3),GetText("MaoHao"));
-	GUI.DrawTexture(new Rect(w1*50-w1*0.7f,w1*4,w1*3,w1*3),GetText(vv3));
-	GUI.DrawTexture(new Rect(w1*50+w1*1.0f,w1*4,w1*3,w1*3),GetText(vv4));
+	GUI.DrawTexture(new Rect(w1*50-w1*0.7f,w1*4,w1*3,w1*3),GetText(secondsTens));
+	GUI.DrawTexture(new Rect(w1*50+w1*1.0f,w1*4,w1*3,w1*3),GetText(secondsOnes));
 
     // AP 滿時閃爍顯示
 
 	aa=20;
 	// Flips between 0 and 1 every 0.2 s, so a full AP bar blinks its overlay about 2.5 times a
 	// second.
-	int vv5=(int)(Time.time*5 % 2);
-	// vv6 is the full bar length. Each bar draws at vv6 scaled by its current/max ratio. The 2P
+	int blink=(int)(Time.time*5 % 2);
+	// barLength is the full bar length. Each bar draws at barLength scaled by its current/max ratio. The 2P
 	// bars subtract their length from the right edge, so they grow leftward.
-	float vv6=w1*50-aa-w1*12;
+	float barLength=w1*50-aa-w1*12;
 
 	GUI.DrawTexture(new Rect(aa,bb,w1*6,w1*8),p1.Character.Picture);
 	GUI.DrawTexture(new Rect(aa-w1*2,bb+w1*8.5f,w1*10,w1*2.5f),GetText(p1.Character.Name));
     // 顯示 BackGround
-	GUI.DrawTexture(new Rect(aa+w1*6.0f,bb,vv6+w1*1,w1*6),Pictures["BackPic"] as Texture);
+	GUI.DrawTexture(new Rect(aa+w1*6.0f,bb,barLength+w1*1,w1*6),Pictures["BackPic"] as Texture);
     // 顯示 HP
-	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,vv6*p1.NowHP/p1.MaxHP,w1*6),Pictures["HPPic"] as Texture);
+	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,barLength*p1.NowHP/p1.MaxHP,w1*6),Pictures["HPPic"] as Texture);
     // 顯示 SP
-	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,vv6*p1.NowSP/p1.MaxSP,w1*6),Pictures["SPPic"] as Texture);
+	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,barLength*p1.NowSP/p1.MaxSP,w1*6),Pictures["SPPic"] as Texture);
     // 顯示 AP
-	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,vv6*p1.NowAP/p1.MaxAP,w1*6),Pictures["APPic"] as Texture);
-	if(p1.NowAP==p1.MaxAP && vv5==1)
-        GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,vv6*p1.NowAP/p1.MaxAP,w1*6),Pictures["APPic2"] as Texture);
+	GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,barLength*p1.NowAP/p1.MaxAP,w1*6),Pictures["APPic"] as Texture);
+	if(p1.NowAP==p1.MaxAP && blink==1)
+        GUI.DrawTexture(new Rect(aa+w1*6.5f,bb,barLength*p1.NowAP/p1.MaxAP,w1*6),Pictures["APPic2"] as Texture);
     // 顯示 BorderLine
-	GUI.DrawTexture(new Rect(aa+w1*6.0f,bb,vv6+w1*1,w1*6),Pictures["BorderPic"] as Texture);
+	GUI.DrawTexture(new Rect(aa+w1*6.0f,bb,barLength+w1*1,w1*6),Pictures["BorderPic"] as Texture);
 
 
 	GUI.DrawTexture(new Rect(w-aa-w1*6.0f,bb,w1*6.0f,w1*8.0f),p2.Character.Picture2);
 	GUI.DrawTexture(new Rect(w-aa-w1*8.0f,bb+w1*8.5f,w1*10.0f,w1*2.5f),GetText(p2.Character.Name));
     // 顯示 Blood
-	GUI.DrawTexture(new Rect(w-aa-w1*7.0f-vv6,bb,vv6+w1*1,w1*6.0f),Pictures["BackPic"] as Texture);
-	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-vv6*p2.NowHP/p2.MaxHP,bb,vv6*p2.NowHP/p2.MaxHP,w1*6.0f),Pictures["HPPic"] as Texture);
-	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-vv6*p2.NowSP/p2.MaxSP,bb,vv6*p2.NowSP/p2.MaxSP,w1*6.0f),Pictures["SPPic"] as Texture);
-	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-vv6*p2.NowAP/p2.MaxAP,bb,vv6*p2.NowAP/p2.MaxAP,w1*6.0f),Pictures["APPic"] as Texture);
-	if(p2.NowAP==p2.MaxAP && vv5==1)
-        GUI.DrawTexture(new Rect(w-aa-w1*6.5f-vv6*p2.NowAP/p2.MaxAP,bb,vv6*p2.NowAP/p2.MaxAP,w1*6.0f),Pictures["APPic2"] as Texture);
-	GUI.DrawTexture(new Rect(w-aa-w1*7.0f-vv6,bb,vv6+w1*1,w1*6.0f),Pictures["BorderPic"] as Texture);
+	GUI.DrawTexture(new Rect(w-aa-w1*7.0f-barLength,bb,barLength+w1*1,w1*6.0f),Pictures["BackPic"] as Texture);
+	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-barLength*p2.NowHP/p2.MaxHP,bb,barLength*p2.NowHP/p2.MaxHP,w1*6.0f),Pictures["HPPic"] as Texture);
+	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-barLength*p2.NowSP/p2.MaxSP,bb,barLength*p2.NowSP/p2.MaxSP,w1*6.0f),Pictures["SPPic"] as Texture);
+	GUI.DrawTexture(new Rect(w-aa-w1*6.5f-barLength*p2.NowAP/p2.MaxAP,bb,barLength*p2.NowAP/p2.MaxAP,w1*6.0f),Pictures["APPic"] as Texture);
+	if(p2.NowAP==p2.MaxAP && blink==1)
+        GUI.DrawTexture(new Rect(w-aa-w1*6.5f-barLength*p2.NowAP/p2.MaxAP,bb,barLength*p2.NowAP/p2.MaxAP,w1*6.0f),Pictures["APPic2"] as Texture);
+	GUI.DrawTexture(new Rect(w-aa-w1*7.0f-barLength,bb,barLength+w1*1,w1*6.0f),Pictures["BorderPic"] as Texture);
 
 //--------------- 程式除錯用，顯示 目前誰會進入哪一個行為，行為進行到的時間
 	if(DebugMode) {
@@ -528,7 +527,7 @@ public virtual void OnGUI(){
 				" SPL:"+p1.NowSPL+
 				" Type:"+p1.NowActionType+
 				" GameStep:"+GameStep);
-		GUI.Label(new Rect(w-aa-w1*2.0f-vv6,bb+w1*6.5f,400,20),"2P KeyCount:"+p2.CtrlKeyCount+
+		GUI.Label(new Rect(w-aa-w1*2.0f-barLength,bb+w1*6.5f,400,20),"2P KeyCount:"+p2.CtrlKeyCount+
 				" TOL:"+p2.NowTOL+
 				" SPL:"+p2.NowSPL+
 				" Type:"+p2.NowActionType);
@@ -817,7 +816,7 @@ public virtual void Update () {
 		if(IsSendScore && GameMode==1) {
 			// Statistics are sent as key=value lines joined by CRLF, and only for 1P against the
 			// CPU.
-			string postData2="Level="+GameLevel+
+			string postData="Level="+GameLevel+
 					"\r\nResult="+WinPlayer+
 					"\r\nCharacter="+Game1P+
 					"\r\nPlace="+GamePlace+
@@ -831,7 +830,7 @@ public virtual void Update () {
 					"\r\nParry="+p1.TotalParryCount+
 					"\r\nMiss="+p1.TotalMissCount+
 					"\r\nUnique="+p1.TotalUniqueCount;
-            StartCoroutine(UploadScore.GameEnd(postData2));
+            StartCoroutine(UploadScore.GameEnd(postData));
         }
     }
 //-----------------------------
@@ -880,10 +879,10 @@ public virtual void Update () {
 	            p2.ParseAttack(1);
 	            // p2.AttackPart is saved before p1 is parsed in mode 2 and restored before p2's
 	            // own mode-2 parse.
-	            int v1=p2.AttackPart;
+	            int p2AttackPart=p2.AttackPart;
 	            // 恢復為皆在 接觸目標 狀態
 	            p1.ParseAttack(2);
-	            p2.AttackPart=v1;
+	            p2.AttackPart=p2AttackPart;
 	            p2.ParseAttack(2);
 	            return ;
 	        }
@@ -967,57 +966,57 @@ public virtual void CheckFIFO(){
     }
 
 	bool IsPause=IsGamePause;
-	KeyCode aFifo=GlobalSetting.GetKeyPress();
+	KeyCode key=GlobalSetting.GetKeyPress();
 	// Enter or any left-mouse release confirms the menu. Outside a menu, ChooseButton only plays a
 	// sound.
-	if(aFifo==KeyCode.Return || Input.GetMouseButtonUp(0)) ChooseButton();
+	if(key==KeyCode.Return || Input.GetMouseButtonUp(0)) ChooseButton();
 	else {
-		if(aFifo==KeyCode.Menu) {
+		if(key==KeyCode.Menu) {
 			PauseGame();
 			return ;
 		}
-		if(aFifo==KeyCode.Escape) {
+		if(key==KeyCode.Escape) {
 			PauseGame();
 			return ;
 		}
-		if(aFifo==KeyCode.LeftArrow) MoveMenu(-1);
-		else if(aFifo==KeyCode.RightArrow) MoveMenu(1);
+		if(key==KeyCode.LeftArrow) MoveMenu(-1);
+		else if(key==KeyCode.RightArrow) MoveMenu(1);
 	}
-	if(aFifo!=KeyCode.None) Debug.Log(" KeyCode."+aFifo);
+	if(key!=KeyCode.None) Debug.Log(" KeyCode."+key);
 
 
-    string t5=GameFifo.GetMsg();
+    string msg=GameFifo.GetMsg();
 
-    if(IsEvritra) t5+=GameFifo.GetEvritraJoyMsg();
+    if(IsEvritra) msg+=GameFifo.GetEvritraJoyMsg();
     // 設定鍵，按下是暫停功能
     if(customize.IsPause && !IsGameOver && !IsGamePause) {
 	    PauseGame();
 	    return ;
 	}
-	if(t5.IndexOf("Key:Enter")>=0) ChooseButton();
+	if(msg.IndexOf("Key:Enter")>=0) ChooseButton();
 	else {
-		if(t5.IndexOf("Key:Esc")>=0) {
+		if(msg.IndexOf("Key:Esc")>=0) {
 			PauseGame();
 			return ;
 		}
-		if(t5.IndexOf("Key:Left")>=0) MoveMenu(-1);
-		else if(t5.IndexOf("Key:Right")>=0) MoveMenu(1);
+		if(msg.IndexOf("Key:Left")>=0) MoveMenu(-1);
+		else if(msg.IndexOf("Key:Right")>=0) MoveMenu(1);
 	}
-	if(t5.IndexOf("Button:Menu:Press")>=0) {
+	if(msg.IndexOf("Button:Menu:Press")>=0) {
 		PauseGame();
 		return ;
 	}
     
     // Device-type messages switch that player between motion-sensor (1) and glove (2). Any device
     // type other than the joystick counts as glove.
-    if(t5.IndexOf("1P_DeviceType")>=0) {
-        if(t5.IndexOf("1P_DeviceType:KYE_Joystick")>=0) 
+    if(msg.IndexOf("1P_DeviceType")>=0) {
+        if(msg.IndexOf("1P_DeviceType:KYE_Joystick")>=0) 
             ControlDevice1=1;
         else
             ControlDevice1=2;
     }
-    if(t5.IndexOf("2P_DeviceType")>=0) {
-        if(t5.IndexOf("2P_DeviceType:KYE_Joystick")>=0) 
+    if(msg.IndexOf("2P_DeviceType")>=0) {
+        if(msg.IndexOf("2P_DeviceType:KYE_Joystick")>=0) 
             ControlDevice2=1;
         else
             ControlDevice2=2;
@@ -1059,37 +1058,37 @@ public virtual void CheckFIFO(){
 	    if(IsEvritra) {
         	// In Evritra mode the same two-release, one-second provoke rule is applied to the
         	// held-button messages.
-        	if(t5.IndexOf("1P_PkeUp")>=0) {
+        	if(msg.IndexOf("1P_PkeUp")>=0) {
                 IsLeftClick=false;
                 if(Time.time<ProvokeClickTime+1) p1.AddKeyQueue("Provoke");
                 else ProvokeClickTime=Time.time;
-            } else if(t5.IndexOf("1P_PkeDown")>=0) IsLeftClick=true;
+            } else if(msg.IndexOf("1P_PkeDown")>=0) IsLeftClick=true;
 
             if(GameMode==2) {
-                if(t5.IndexOf("2P_PkeUp")>=0) {
+                if(msg.IndexOf("2P_PkeUp")>=0) {
                     IsLeftClick2P=false;
                     FiFoLogs.Add("self T - 2P_PkeUp!!");
 
                     if(Time.time<ProvokeClickTime2P+1) p2.AddKeyQueue("Provoke");
                     else ProvokeClickTime2P=Time.time;
-                } else if(t5.IndexOf("2P_PkeDown")>=0)  {
+                } else if(msg.IndexOf("2P_PkeDown")>=0)  {
                     IsLeftClick2P=true;
                     FiFoLogs.Add("self T - 2P_PkeDown!!");
                 }
              }
         }
 
-    	if(t5=="") return ; // 沒訊息,跳過
+    	if(msg=="") return ; // 沒訊息,跳過
 
     	// For a right-hand punch, a held button sends the left-hand key and otherwise the
     	// right-hand key. Left-hand punches always send the left key.
-    	if(t5.IndexOf("1P_PunchJab:Right")>=0)       if(IsLeftClick) p1.AddKeyQueue("a");    else p1.AddKeyQueue("s");
-    	else if(t5.IndexOf("1P_PunchHook:Right")>=0)         if(IsLeftClick) p1.AddKeyQueue("q");    else p1.AddKeyQueue("w");
-    	else if(t5.IndexOf("1P_PunchUppercut:Right")>=0)     if(IsLeftClick) p1.AddKeyQueue("z");    else p1.AddKeyQueue("x");
-    	else if(t5.IndexOf("1P_PunchJab:Left")>=0)       p1.AddKeyQueue("a");
-    	else if(t5.IndexOf("1P_PunchHook:Left")>=0)          p1.AddKeyQueue("q");
-    	else if(t5.IndexOf("1P_PunchUppercut:Left")>=0)      p1.AddKeyQueue("z");
-    	else if(t5.IndexOf("1P_Parry:On")>=0) {
+    	if(msg.IndexOf("1P_PunchJab:Right")>=0)       if(IsLeftClick) p1.AddKeyQueue("a");    else p1.AddKeyQueue("s");
+    	else if(msg.IndexOf("1P_PunchHook:Right")>=0)         if(IsLeftClick) p1.AddKeyQueue("q");    else p1.AddKeyQueue("w");
+    	else if(msg.IndexOf("1P_PunchUppercut:Right")>=0)     if(IsLeftClick) p1.AddKeyQueue("z");    else p1.AddKeyQueue("x");
+    	else if(msg.IndexOf("1P_PunchJab:Left")>=0)       p1.AddKeyQueue("a");
+    	else if(msg.IndexOf("1P_PunchHook:Left")>=0)          p1.AddKeyQueue("q");
+    	else if(msg.IndexOf("1P_PunchUppercut:Left")>=0)      p1.AddKeyQueue("z");
+    	else if(msg.IndexOf("1P_Parry:On")>=0) {
     	    // Parry:On is queued only once until a Parry:Off arrives, so repeated messages don't
     	    // stack guards.
     	    if(!IsEvritra1P_Parry) {
@@ -1097,40 +1096,40 @@ public virtual void CheckFIFO(){
     	        p1.AddKeyQueue("Parry:On");
     	    }
     	}
-    	else if(t5.IndexOf("1P_Parry:Off")>=0) {
+    	else if(msg.IndexOf("1P_Parry:Off")>=0) {
     	    p1.AddKeyQueue("Parry:Off");
     	    IsEvritra1P_Parry=false;
     	}
-    	else if(t5.IndexOf("1P_DrawAway:Left")>=0)           p1.AddKeyQueue("d");
-    	else if(t5.IndexOf("1P_DrawAway:Right")>=0)          p1.AddKeyQueue("f");
-    	else if(t5.IndexOf("1P_Shake")>=0)               p1.AddKeyQueue(t5.Substring(t5.IndexOf("1P_Shake"),10));
-    	else if(t5.IndexOf("1P_Provoke")>=0)             p1.AddKeyQueue("Provoke");
+    	else if(msg.IndexOf("1P_DrawAway:Left")>=0)           p1.AddKeyQueue("d");
+    	else if(msg.IndexOf("1P_DrawAway:Right")>=0)          p1.AddKeyQueue("f");
+    	else if(msg.IndexOf("1P_Shake")>=0)               p1.AddKeyQueue(msg.Substring(msg.IndexOf("1P_Shake"),10));
+    	else if(msg.IndexOf("1P_Provoke")>=0)             p1.AddKeyQueue("Provoke");
 
         // 2P device messages are handled in this branch only when IsEvritra is set, and only in
         // 2P mode.
         if(!IsEvritra) return ;
 
         if(GameMode!=2) return ;
-    	if(t5.IndexOf("2P_PunchJab:Right")>=0)           if(IsLeftClick2P) p2.AddKeyQueue("k");     else p2.AddKeyQueue("l");
-    	else if(t5.IndexOf("2P_PunchHook:Right")>=0) if(IsLeftClick2P) p2.AddKeyQueue("o");    else p2.AddKeyQueue("p");
-    	else if(t5.IndexOf("2P_PunchUppercut:Right")>=0) if(IsLeftClick2P) p2.AddKeyQueue("n");    else p2.AddKeyQueue("m");
-    	else if(t5.IndexOf("2P_PunchJab:Left")>=0)       p2.AddKeyQueue("k");
-    	else if(t5.IndexOf("2P_PunchHook:Left")>=0)      p2.AddKeyQueue("o");
-    	else if(t5.IndexOf("2P_PunchUppercut:Left")>=0)  p2.AddKeyQueue("n");
-    	else if(t5.IndexOf("2P_Parry:On")>=0) {
+    	if(msg.IndexOf("2P_PunchJab:Right")>=0)           if(IsLeftClick2P) p2.AddKeyQueue("k");     else p2.AddKeyQueue("l");
+    	else if(msg.IndexOf("2P_PunchHook:Right")>=0) if(IsLeftClick2P) p2.AddKeyQueue("o");    else p2.AddKeyQueue("p");
+    	else if(msg.IndexOf("2P_PunchUppercut:Right")>=0) if(IsLeftClick2P) p2.AddKeyQueue("n");    else p2.AddKeyQueue("m");
+    	else if(msg.IndexOf("2P_PunchJab:Left")>=0)       p2.AddKeyQueue("k");
+    	else if(msg.IndexOf("2P_PunchHook:Left")>=0)      p2.AddKeyQueue("o");
+    	else if(msg.IndexOf("2P_PunchUppercut:Left")>=0)  p2.AddKeyQueue("n");
+    	else if(msg.IndexOf("2P_Parry:On")>=0) {
     	    if(!IsEvritra2P_Parry) {
     	        IsEvritra2P_Parry=true;
     	        p2.AddKeyQueue("Parry:On");
     	    }
     	}
-    	else if(t5.IndexOf("2P_Parry:Off")>=0) {
+    	else if(msg.IndexOf("2P_Parry:Off")>=0) {
     	    IsEvritra2P_Parry=false;
     	    p2.AddKeyQueue("Parry:Off");
     	}
-    	else if(t5.IndexOf("2P_DrawAway:Left")>=0)       p2.AddKeyQueue("h");
-    	else if(t5.IndexOf("2P_DrawAway:Right")>=0)          p2.AddKeyQueue("j");
-    	else if(t5.IndexOf("2P_Provoke")>=0)             p2.AddKeyQueue("Provoke");
-    	else if(t5.IndexOf("2P_Shake")>=0)               p2.AddKeyQueue(t5.Substring(t5.IndexOf("2P_Shake"),10));
+    	else if(msg.IndexOf("2P_DrawAway:Left")>=0)       p2.AddKeyQueue("h");
+    	else if(msg.IndexOf("2P_DrawAway:Right")>=0)          p2.AddKeyQueue("j");
+    	else if(msg.IndexOf("2P_Provoke")>=0)             p2.AddKeyQueue("Provoke");
+    	else if(msg.IndexOf("2P_Shake")>=0)               p2.AddKeyQueue(msg.Substring(msg.IndexOf("2P_Shake"),10));
 	} else { // 中端驅動程式 : 滑鼠左右點擊訊號
 		if(IsAndroid) {
             string sKey=ShowCountScript.DetectKey();
@@ -1161,37 +1160,37 @@ public virtual void CheckFIFO(){
             } else IsLeftDown=false;
 		}
 
-	    if(t5=="") return ; // 沒訊息,跳過
+	    if(msg=="") return ; // 沒訊息,跳過
         // While the left button is held, every Right in the message becomes Left, so right-hand
         // punches come out as left-hand ones.
-        if(IsGalneZo && IsLeftDown) t5=t5.Replace("Right","Left");
+        if(IsGalneZo && IsLeftDown) msg=msg.Replace("Right","Left");
 
-		if(t5.IndexOf("1P_PunchJab:Right")>=0)       		p1.AddKeyQueue("s");
-		else if(t5.IndexOf("1P_PunchJab:Left")>=0)	 		p1.AddKeyQueue("a");
-		else if(t5.IndexOf("1P_PunchHook:Right")>=0)		p1.AddKeyQueue("w");
-		else if(t5.IndexOf("1P_PunchHook:Left")>=0)	 		p1.AddKeyQueue("q");
-		else if(t5.IndexOf("1P_PunchUppercut:Right")>=0)	p1.AddKeyQueue("x");
-		else if(t5.IndexOf("1P_PunchUppercut:Left")>=0)	 	p1.AddKeyQueue("z");
-		else if(t5.IndexOf("1P_Parry:On")>=0)             p1.AddKeyQueue("Parry:On");
-		else if(t5.IndexOf("1P_Parry:Off")>=0)            p1.AddKeyQueue("Parry:Off");
-		else if(t5.IndexOf("1P_DrawAway:Left")>=0)        p1.AddKeyQueue("d");
-		else if(t5.IndexOf("1P_DrawAway:Right")>=0)       p1.AddKeyQueue("f");
-		else if(t5.IndexOf("1P_Shake")>=0)                p1.AddKeyQueue(t5.Substring(t5.IndexOf("1P_Shake"),10));
-		else if(t5.IndexOf("1P_Provoke")>=0)              p1.AddKeyQueue("Provoke");
+		if(msg.IndexOf("1P_PunchJab:Right")>=0)       		p1.AddKeyQueue("s");
+		else if(msg.IndexOf("1P_PunchJab:Left")>=0)	 		p1.AddKeyQueue("a");
+		else if(msg.IndexOf("1P_PunchHook:Right")>=0)		p1.AddKeyQueue("w");
+		else if(msg.IndexOf("1P_PunchHook:Left")>=0)	 		p1.AddKeyQueue("q");
+		else if(msg.IndexOf("1P_PunchUppercut:Right")>=0)	p1.AddKeyQueue("x");
+		else if(msg.IndexOf("1P_PunchUppercut:Left")>=0)	 	p1.AddKeyQueue("z");
+		else if(msg.IndexOf("1P_Parry:On")>=0)             p1.AddKeyQueue("Parry:On");
+		else if(msg.IndexOf("1P_Parry:Off")>=0)            p1.AddKeyQueue("Parry:Off");
+		else if(msg.IndexOf("1P_DrawAway:Left")>=0)        p1.AddKeyQueue("d");
+		else if(msg.IndexOf("1P_DrawAway:Right")>=0)       p1.AddKeyQueue("f");
+		else if(msg.IndexOf("1P_Shake")>=0)                p1.AddKeyQueue(msg.Substring(msg.IndexOf("1P_Shake"),10));
+		else if(msg.IndexOf("1P_Provoke")>=0)              p1.AddKeyQueue("Provoke");
 
     	if(GameMode!=2) return ;
-		if(t5.IndexOf("2P_PunchJab:Right")>=0)       		p2.AddKeyQueue("l");
-		else if(t5.IndexOf("2P_PunchJab:Left")>=0)	 		p2.AddKeyQueue("k");
-		else if(t5.IndexOf("2P_PunchHook:Right")>=0)		p2.AddKeyQueue("p");
-		else if(t5.IndexOf("2P_PunchHook:Left")>=0)	 		p2.AddKeyQueue("o");
-		else if(t5.IndexOf("2P_PunchUppercut:Right")>=0)	p2.AddKeyQueue("m");
-		else if(t5.IndexOf("2P_PunchUppercut:Left")>=0)	 	p2.AddKeyQueue("n");
-		else if(t5.IndexOf("2P_Parry:On")>=0)             p2.AddKeyQueue("Parry:On");
-		else if(t5.IndexOf("2P_Parry:Off")>=0)            p2.AddKeyQueue("Parry:Off");
-		else if(t5.IndexOf("2P_DrawAway:Left")>=0)        p2.AddKeyQueue("h");
-		else if(t5.IndexOf("2P_DrawAway:Right")>=0)       p2.AddKeyQueue("j");
-		else if(t5.IndexOf("2P_Provoke")>=0)              p2.AddKeyQueue("Provoke");
-		else if(t5.IndexOf("2P_Shake")>=0)                p2.AddKeyQueue(t5.Substring(t5.IndexOf("2P_Shake"),10));
+		if(msg.IndexOf("2P_PunchJab:Right")>=0)       		p2.AddKeyQueue("l");
+		else if(msg.IndexOf("2P_PunchJab:Left")>=0)	 		p2.AddKeyQueue("k");
+		else if(msg.IndexOf("2P_PunchHook:Right")>=0)		p2.AddKeyQueue("p");
+		else if(msg.IndexOf("2P_PunchHook:Left")>=0)	 		p2.AddKeyQueue("o");
+		else if(msg.IndexOf("2P_PunchUppercut:Right")>=0)	p2.AddKeyQueue("m");
+		else if(msg.IndexOf("2P_PunchUppercut:Left")>=0)	 	p2.AddKeyQueue("n");
+		else if(msg.IndexOf("2P_Parry:On")>=0)             p2.AddKeyQueue("Parry:On");
+		else if(msg.IndexOf("2P_Parry:Off")>=0)            p2.AddKeyQueue("Parry:Off");
+		else if(msg.IndexOf("2P_DrawAway:Left")>=0)        p2.AddKeyQueue("h");
+		else if(msg.IndexOf("2P_DrawAway:Right")>=0)       p2.AddKeyQueue("j");
+		else if(msg.IndexOf("2P_Provoke")>=0)              p2.AddKeyQueue("Provoke");
+		else if(msg.IndexOf("2P_Shake")>=0)                p2.AddKeyQueue(msg.Substring(msg.IndexOf("2P_Shake"),10));
 	}
 }
 
@@ -1201,13 +1200,13 @@ public virtual void CheckFIFO(){
 /// </summary>
 public virtual void StartCamera(string sAnimName, float PlaySpeed) {
     if(!cam) 	return ;
-	AnimationState a1 = cam.animation[sAnimName];
+	AnimationState animState = cam.animation[sAnimName];
         //If the animation doesn't exist, get out of this function
-    if(a1) {
+    if(animState) {
 		IsCameraPlay=true;
         cam.animation.Play(sAnimName);
-        a1.speed = PlaySpeed;
-        NextStepTime=Time.time+(a1.length/a1.speed);
+        animState.speed = PlaySpeed;
+        NextStepTime=Time.time+(animState.length/animState.speed);
 		cam.camera.depth=2;
 		cam.camera.enabled=true;
 		if(cam1) cam1.camera.enabled=false;
@@ -1239,12 +1238,12 @@ public virtual GameObject SetPlayerObject(string ObjName, string PrefrabName,  G
 	// Animations keep playing when off camera, so action timing doesn't depend on visibility.
 	Obj1.animation.animateOnlyIfVisible=false;
 	SetLayer(Obj1,ObjLayer);
-	foreach(PlayerEvent p1 in Obj1.GetComponentsInChildren(typeof(PlayerEvent))) {
-		if(p1.gameObject.name.IndexOf("Hand")>=0) {
-			if(p1.gameObject.transform.parent.gameObject.name.IndexOf("L_")>=0) p1.Type=3;
-			else if(p1.gameObject.transform.parent.gameObject.name.IndexOf("R_")>=0) p1.Type=4;
+	foreach(PlayerEvent playerEvent in Obj1.GetComponentsInChildren(typeof(PlayerEvent))) {
+		if(playerEvent.gameObject.name.IndexOf("Hand")>=0) {
+			if(playerEvent.gameObject.transform.parent.gameObject.name.IndexOf("L_")>=0) playerEvent.Type=3;
+			else if(playerEvent.gameObject.transform.parent.gameObject.name.IndexOf("R_")>=0) playerEvent.Type=4;
 		}
-		p1.MyParent=Obj1;
+		playerEvent.MyParent=Obj1;
 	}
 	return Obj1;
 }
@@ -1261,8 +1260,8 @@ public virtual void SetLayer(GameObject obj, int ObjLayer) {
 /// ChooseButton immediately.
 /// </summary>
 public virtual bool DrawButton(int index, int left, int top, int width, int height, Texture2D btnPic1, Texture2D btnPic2) {
-	int ii1 = (int)(Input.mousePosition.x);
-	int ii2 = (int)(Screen.height - Input.mousePosition.y);
+	int mouseX = (int)(Input.mousePosition.x);
+	int mouseY = (int)(Screen.height - Input.mousePosition.y);
 	bool bRet=false;
 	Texture2D onePicture=null;
 
@@ -1273,7 +1272,7 @@ public virtual bool DrawButton(int index, int left, int top, int width, int heig
 	else oneIndex=1;
 
 	// Hovering the mouse over a button also moves the keyboard selection onto it.
-	if( (ii1>=left && ii2>=top && ii1<=(left+width) && ii2<=(top+height)) || oneIndex==0) {
+	if( (mouseX>=left && mouseY>=top && mouseX<=(left+width) && mouseY<=(top+height)) || oneIndex==0) {
 		ButtonIndex=index;
 		onePicture=btnPic2;
 	} else onePicture=btnPic1;
@@ -1342,8 +1341,8 @@ public virtual void MoveMenu(int cur){
 
 // 尋找對應的按鈕介面動畫
 public virtual Texture2D GetActionPicture(int index,string sKey){
-    Texture2D t1=null;
-    string tStr=string.Empty;
+    Texture2D picture=null;
+    string picKey=string.Empty;
 
     if(index==1)  index=ControlDevice1;
     else index=ControlDevice2;
@@ -1355,16 +1354,16 @@ public virtual Texture2D GetActionPicture(int index,string sKey){
 		ChangePicTime=Time.time+0.05f;
 	}
 
-    tStr="device"+index+"/"+sKey+ChangePicStep;
-    if(Pictures.Contains(tStr)) {
-        t1=Pictures[tStr]as Texture2D;
+    picKey="device"+index+"/"+sKey+ChangePicStep;
+    if(Pictures.Contains(picKey)) {
+        picture=Pictures[picKey]as Texture2D;
     } else {
         ChangePicStep=0;
-        tStr="device"+index+"/"+sKey+ChangePicStep;
-        if(Pictures.Contains(tStr)) t1=Pictures[tStr]as Texture2D;
+        picKey="device"+index+"/"+sKey+ChangePicStep;
+        if(Pictures.Contains(picKey)) picture=Pictures[picKey]as Texture2D;
     }
     
-    return t1;
+    return picture;
 }
 
 // 取得文字圖片
